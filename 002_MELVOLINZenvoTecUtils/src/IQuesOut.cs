@@ -1,4 +1,3 @@
-using MELVOLIN.StaticData;
 
 namespace MELVOLIN.ZenvoTec.Utils
 {

@@ -498,7 +498,7 @@ namespace MELVOLIN.ZenvoTec.Utils
             IReg reg = m_RegList[seq];
             if (!reg.isGroup()) return retVal;
             RegGroup grper = (RegGroup)reg;
-            if (itemIdx <= 0 || itemIdx >= grper.getRegList().Count) return retVal;
+            if (itemIdx < 0 || itemIdx >= grper.getRegList().Count) return retVal;
             Reg itemreg = grper.getRow(itemIdx);
             retVal.X = itemreg.X;
             retVal.Y = itemreg.Y;
@@ -907,13 +907,20 @@ namespace MELVOLIN.ZenvoTec.Utils
 				regGroup.addReg(region);
 			}
 
-			// The dock region was already added to m_RegList as the last entry. Removing it frees
-			// that slot for this group. Example: with a Count of 6 including the dock, Seq 7
-			// becomes 6, which is where the group is then added.
+			// The dock region was already added to m_RegList, before the row's REG members.
+			// Removing it moves every later entry down one place, so their Seq and this group's
+			// go down by one too. Example: with a Count of 6 including the dock, Seq 7 becomes 6,
+			// which is where the group is then added.
 			if(dockReg!=null && dockReg.CtrlNo==regGroup.DockArea)
 			{
 				regGroup.addReg(dockReg);
-				m_RegList.Remove(dockReg);
+				int dockIdx=m_RegList.IndexOf(dockReg);
+				m_RegList.RemoveAt(dockIdx);
+				for(int k=dockIdx;k<m_RegList.Count;k++)
+				{
+					if(m_RegList[k] is Reg) ((Reg)m_RegList[k]).Seq-=1;
+					else ((RegGroup)m_RegList[k]).Seq-=1;
+				}
 				regGroup.Seq-=1;
 				dockReg=null;
 			}

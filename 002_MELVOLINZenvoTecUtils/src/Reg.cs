@@ -1,14 +1,5 @@
 namespace MELVOLIN.ZenvoTec.Utils
 {
-    public interface IReg
-    {       
-        int getSeq();
-        int getCtrlNo();        
-        bool isGroup();
-        bool getValid();
-        string getXmlText();
-    }
-
     /// <summary>
     /// Single region; it writes a HEAD node with only its control number when isHead is set, else a
     /// REG node with size and position.

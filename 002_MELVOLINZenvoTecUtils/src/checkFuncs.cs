@@ -4,7 +4,6 @@ using System.Text;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Excel = Microsoft.Office.Interop.Excel;
 using System.Data;
 
 namespace MELVOLIN.ZenvoTec.Utils
