@@ -114,11 +114,11 @@ namespace Melvolin.DataInput.Client
                     List<string> strs = new List<string>();
                     strs.Add(StrDic.GetStr("INFO118") + datas_K[idx] + queK);
                     strs.Add(datas_E[idx] + queE);
-                    (My.HelpPanel as HelpPanel).ShowMsg(strs);
+                    My.HelpPanel.ShowMsg(strs);
                 }
                 else
                 {
-                    (My.HelpPanel as HelpPanel).ShowMsg("", true);
+                    My.HelpPanel.ShowMsg("", true, null);
                 }
             }
             catch (Exception)

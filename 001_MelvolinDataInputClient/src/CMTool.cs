@@ -31,7 +31,7 @@ namespace Melvolin.DataInput.Client
 				//计算检查单记录
 				if (!dataInfo.Data.Equals(My.CurrentInputView.Text))
 				{
-					CheckInfoCollection checkInfos = imgInfo.CheckInfos;
+					System.Collections.Generic.List<CheckInfo> checkInfos = imgInfo.CheckInfos;
 				}
 			}
 			catch (Exception ex)

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using MELVOLIN.ZenvoTec.Utils;
-using MELVOLIN.ZenvoTec.Data;
 
 namespace Melvolin.DataInput.Client
 {

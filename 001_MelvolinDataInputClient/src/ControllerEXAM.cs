@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms.VisualStyles;
 using System.Windows.Forms;
 
-using EMOCR;
 
 namespace Melvolin.DataInput.Client
 {

@@ -54,12 +54,12 @@ namespace Melvolin.DataInput.Client
         /// 添加观察者
         /// </summary>
         /// <param name="inputView">观察者</param>
-        public override void AddObserver(MelvolinControls.IInputView inputView)
+        public override void AddObserver(IInputView inputView)
         {
             base.AddObserver(inputView);
             // Every item view must be a TextBox. Any other type throws InvalidCastException here
             // before its focus handler is attached.
-            foreach (MelvolinControls.IItemView item in inputView.ItemViews)
+            foreach (IItemView item in inputView.ItemViews)
             {
                 ((System.Windows.Forms.TextBox)item).GotFocus += new EventHandler(itemView_OnGotFocus);
             }

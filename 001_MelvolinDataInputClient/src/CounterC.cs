@@ -34,7 +34,7 @@ namespace Melvolin.DataInput.Client
                     continue;
                 }
                 DataInfo dataInfo = Model.DataInfos[i];
-                List<String> dataCells = Melvolin.ZenvoTec.Utils.ItemsStrUtil.divStr(dataInfo.Data);
+                List<String> dataCells = MELVOLIN.ZenvoTec.Utils.ItemsStrUtil.divStr(dataInfo.Data);
                 InpDataInfo curData = new InpDataInfo();
                 curData.SetInfo(Model.DataInfos[i]);
                 for (int j = 0; j < cmds.Length; j++)

@@ -9,7 +9,6 @@ using System.ComponentModel;
 using Melvolin.DataInput.Client;
 using Melvolin.DataInput;
 using MELVOLIN.ZenvoTec.Utils;
-using MELVOLIN.Utils;
 namespace Melvolin.DataInput.Client {
     /// <summary>
     /// Routes every key on the entry screen to an image, record or counter action. mSelected marks

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System;
 using MELVOLIN.ZenvoTec.Utils;
+using EMUtils.CommonClass;
 
 namespace Melvolin.DataInput.Client
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using MELVOLIN.ZenvoTec.Utils;
 
 namespace Melvolin.DataInput.Client
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EMU.Collections;
 
 namespace Melvolin.DataInput.Client
 {

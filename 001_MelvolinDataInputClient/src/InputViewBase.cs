@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using Melvolin.DataInput.Client.UIs;
 using System.CodeDom;
-using Melvolin.Utils;
-using emtl.cmn.utils;
 
 namespace Melvolin.DataInput.Client
 {

@@ -5,10 +5,6 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 
 using MELVOLIN.ZenvoTec.Utils;
-using MELVOLIN.ZenvoTec.DBData;  
-using MELVOLIN.ZenvoTec.Panel;
-using MELVOLIN.ZenvoTec.TextInput;
-using MELVOLIN.ZenvoTec.TextInput.Input;
 
 namespace Melvolin.DataInput.Client
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Melvolin.DataInput.Client.UIs;
 using MELVOLIN.ZenvoTec.Utils;
 
 namespace Melvolin.DataInput.Client

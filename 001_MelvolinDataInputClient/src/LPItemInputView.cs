@@ -29,14 +29,14 @@ namespace Melvolin.DataInput.Client
                 {
                     item.GetText(strs);
                 }
-                return strs.combStrs();
+                return ItemsStrUtil.combStrs(strs);
             }
             set
             {
                 this.m_ItemSelPos.Clear();
                 try
                 {
-                    List<string> strs = value.divStr();
+                    List<string> strs = ItemsStrUtil.divStr(value);
                     bool forceController = false;
                     // When there are more values than item views, the view leaves the controller's
                     // observers while the values are set, and rejoins afterwards.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MELVOLIN.ZenvoTec.Utils;
 using System.Drawing;
 using System.IO;
-using Melvolin.Controls;
 
 namespace Melvolin.DataInput.Client
 {

@@ -112,7 +112,7 @@ namespace Melvolin.DataInput.Client
                         entryData.getTempCtrlByID(index, ref ndietempid, ref ncmdtempid);
 
                         //将各自定义控制属性保存到imageInfo1。
-                        string[] strArrayFVPara = entryData.getIPropNames(ndietempid, ncmdtempid);
+                        List<string> strArrayFVPara = entryData.getIPropNames(ndietempid, ncmdtempid);
                         foreach (string strPK in strArrayFVPara)
                         {
                             imageInfo1[strPK] = entryData.getIPropValue(ndietempid, ncmdtempid, strPK).Trim();

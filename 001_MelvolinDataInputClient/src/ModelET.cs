@@ -106,7 +106,7 @@ namespace Melvolin.DataInput.Client
                     int ctrlIdx = 0;
                     int lastStep = 0;
                     entryData.getTempCtrlByID(i, ref ctrlIdx, ref lastStep);
-                    string[] Names = entryData.getIPropNames(ctrlIdx, lastStep);
+                    List<string> Names = entryData.getIPropNames(ctrlIdx, lastStep);
                     foreach (string propertity in Names)
                     {
                         imgInfo[propertity] = entryData.getIPropValue(ctrlIdx, lastStep, propertity).Trim();

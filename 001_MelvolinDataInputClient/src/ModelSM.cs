@@ -9,7 +9,6 @@ using System.Resources;
 using MELVOLIN.ZenvoTec.Utils;
 
 
-using Com.BelsaZo.Emdic.Kens;
 
 namespace Melvolin.DataInput.Client
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Data.OleDb;
 using System.Xml.XPath;
 using System.ComponentModel;
-using Melvolin.CelBridge;
 
 namespace Melvolin.DataInput.Client
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Melvolin.Controls;
 namespace Melvolin.DataInput.Client
 {
     /// <summary>

@@ -137,12 +137,12 @@ namespace Melvolin.DataInput.Client
             DataInfo step1 = imageInfo.GetDataByType(steps[0]);
             DataInfo step2 = imageInfo.GetDataByType(steps[1]);
 
-            List<string> curMarks = curPageData.Data.divStr();
-            List<string> step1Marks = step1.Data.divStr();
-            List<string> step2Marks = step2.Data.divStr();
+            List<string> curMarks = ItemsStrUtil.divStr(curPageData.Data);
+            List<string> step1Marks = ItemsStrUtil.divStr(step1.Data);
+            List<string> step2Marks = ItemsStrUtil.divStr(step2.Data);
 
-            List<string> step1Questions = step1.QuesInfo.divStr();
-            List<string> step2Questions = step2.QuesInfo.divStr();
+            List<string> step1Questions = ItemsStrUtil.divStr(step1.QuesInfo);
+            List<string> step2Questions = ItemsStrUtil.divStr(step2.QuesInfo);
             for (int i = 0; i < curMarks.Count; i++)
             {
                 string curQues = "";

@@ -33,7 +33,7 @@ namespace Melvolin.DataInput.Client
                     return;
                 }
                 // A field index beyond the prompt values throws, and the catch below ignores it.
-                My.HelpPanel.ShowMsg(dataInfo.Data.divStr()[startIndex],true, null);
+                My.HelpPanel.ShowMsg(ItemsStrUtil.divStr(dataInfo.Data)[startIndex],true, null);
             }
             catch
             {

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
-using EMU.Collections;
-using EMU.Xml;
 
 namespace Melvolin.DataInput.Client.FmtView
 {

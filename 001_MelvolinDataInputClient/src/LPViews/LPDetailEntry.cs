@@ -4,16 +4,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using MELVOLIN.ZenvoTec.Core.Interfaces;
 
-using MELVOLIN.ZenvoTec.Configs;
-using MELVOLIN.ZenvoTec.Core.BaseViews;
-using MELVOLIN.ZenvoTec.Views.Event;
-using MELVOLIN.ZenvoTec.Core;
 using MELVOLIN.ZenvoTec.Utils;
-using MELVOLIN.ZenvoTec.Core.DataSources;
-using Melvolin.DataInput.Core.DB;
-using Melvolin.DataInput.Business;
 
 namespace Melvolin.DataInput.Client.LPViews
 {

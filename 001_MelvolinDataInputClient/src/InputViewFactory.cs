@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+
+namespace Melvolin.DataInput.Client
+{
+    /// <summary>
+    /// 入力画面のファクトリ。CtrlDef と FmtView（LP画面の書式）ごとに画面を保持し、
+    /// 使用中でない画面は同じインスタンスを返す。
+    /// </summary>
+    public static class InputViewFactory
+    {
+        private static Dictionary<string, List<IInputView>> m_Views = new Dictionary<string, List<IInputView>>();
+
+        /// <summary>
+        /// すべての画面を未使用にする
+        /// </summary>
+        public static void AllInputViewUnusing()
+        {
+            foreach (List<IInputView> views in m_Views.Values)
+            {
+                foreach (IInputView view in views)
+                {
+                    view.IsUsing = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// CtrlDef の入力画面を返す（不明な CtrlDef は項目のない画面）
+        /// </summary>
+        public static IInputView CreateInputView(string ctrlDef, string fmtView)
+        {
+            string key = ctrlDef + "\n" + fmtView;
+            if (!m_Views.ContainsKey(key))
+            {
+                m_Views.Add(key, new List<IInputView>());
+            }
+            foreach (IInputView view in m_Views[key])
+            {
+                if (!view.IsUsing)
+                {
+                    view.IsUsing = true;
+                    return view;
+                }
+            }
+
+            InputViewBase inpView;
+            switch (ctrlDef)
+            {
+                case "Kanji":
+                    inpView = new KanjiInputView();
+                    break;
+                case "Num":
+                    inpView = new NumInputView();
+                    break;
+                case "MLStr":
+                    inpView = new MLStrInputView();
+                    break;
+                case "TrdCn":
+                    inpView = new TrdCnInputView();
+                    break;
+                case "CnAddr":
+                    inpView = new CnAddrInputView();
+                    break;
+                case "JpAddr":
+                    inpView = new JpAddrInputView();
+                    break;
+                case "JpName":
+                    inpView = new JpNameInputView();
+                    break;
+                case "LPItem":
+                    inpView = new LPItemInputView();
+                    inpView.CreateView(fmtView);
+                    break;
+                case "Excel":
+                    inpView = new ExcelInputView();
+                    break;
+                case "Dynamic":
+                default:
+                    inpView = new DynamicInputView();
+                    break;
+            }
+            inpView.IsUsing = true;
+            m_Views[key].Add(inpView);
+            return inpView;
+        }
+    }
+}
