@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections.Generic;
 
-using EMOCR;
 
 namespace Melvolin.DataInput.Client
 {
