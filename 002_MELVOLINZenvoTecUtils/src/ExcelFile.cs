@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Reflection;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace MELVOLIN.ZenvoTec.Utils
 {

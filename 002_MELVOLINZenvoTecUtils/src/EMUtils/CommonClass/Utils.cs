@@ -8,10 +8,6 @@ namespace EMUtils.CommonClass
 {
     public static class Utils
     {
-        #region API
-        [DllImport("User32.dll", CharSet = CharSet.Auto)]
-        public static extern int GetWindowThreadProcessId(IntPtr hwnd, out int ID);
-        #endregion
         /// <summary>
         /// Excelのプロセスを終了する
         /// </summary>
@@ -19,12 +15,10 @@ namespace EMUtils.CommonClass
         public static void Kill(Excel.Application excel)
         {
             // Finds the process that owns the Excel main window and kills it. Any open workbooks
-            // are lost without saving.
+            // are lost without saving. No window (handle 0) means no process to end.
             IntPtr t = new IntPtr(excel.Hwnd);
-            int k = 0;
-            GetWindowThreadProcessId(t, out k);
-            System.Diagnostics.Process p = System.Diagnostics.Process.GetProcessById(k);
-            p.Kill();
+            foreach (System.Diagnostics.Process p in System.Diagnostics.Process.GetProcesses())
+                if (t != IntPtr.Zero && p.MainWindowHandle == t) p.Kill();
         }
     }
 }
