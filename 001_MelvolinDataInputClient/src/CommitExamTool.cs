@@ -22,6 +22,7 @@ namespace Melvolin.DataInput.Client
 
         protected override void OnActivateTool()
         {
+            m_ViewTimes++;
             try
             {
                 //convert the value of crrinpview into modelctrl,so that we can save

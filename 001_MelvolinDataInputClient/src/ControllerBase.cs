@@ -483,6 +483,7 @@ namespace Melvolin.DataInput.Client
 			AddTool(new PageUpTool("PageUpTool"));
 			AddTool(new ShowTool("ShowTool"));
 			KeyboardListeners.Add(new HotKeys(this));
+			Model.OnImageChanged += new EventHandler<ImageEventArgs>(Model_OnImageChanged);
 			// Unlike the other controllers, this controller turns auto-pause off.
 			AutoPause = false;
 		}

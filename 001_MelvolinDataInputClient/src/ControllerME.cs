@@ -18,7 +18,7 @@ namespace Melvolin.DataInput.Client
         /// <param name="inpView"></param>
         public override void Init(string dataFile, string WorkName, string DepCmd, string TypistId, DataInput inpView)
         {
-            Model = new ModelME(dataFile, WorkName, DepCmd, TypistId, inpView);
+            Model = new Model(dataFile, WorkName, DepCmd, TypistId, inpView);
             Model.Counter = new CounterE();
 
             AddTool(new CommitTool("CommitTool"));

@@ -27,6 +27,7 @@ namespace Melvolin.DataInput.Client
             AddTool(new ShowTool("ShowTool"));
 
             KeyboardListeners.Add(new HotKeys(this));
+            Model.OnImageChanged += new EventHandler<ImageEventArgs>(Model_OnImageChanged);
         }
 
         private void Model_OnImageChanged(object sender, ImageEventArgs e)

@@ -28,6 +28,7 @@ namespace Melvolin.DataInput.Client
             AddTool(new ShowTool("ShowTool"));
 
             KeyboardListeners.Add(new HotKeys(this));
+            Model.OnImageChanged += new EventHandler<ImageEventArgs>(Model_OnImageChanged);
         }
 
         //图片改变后触发的事件的响应函数

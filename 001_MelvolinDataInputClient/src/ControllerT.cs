@@ -26,6 +26,7 @@ namespace Melvolin.DataInput.Client
             this.AddTool(new InitExamTool("InitTool"));
             this.AddTool(new CommitTool("CommitTool"));
             this.AddTool(new CompareTTool("CompareTool"));
+            this.AddTool(new FunKeyTool("FunKeyTool"));
             this.AddTool(new AddTDataTool("AddDataTool"));
             this.AddTool(new PageDownTool("PageDownTool"));
             this.AddTool(new PageUpTool("PageUpTool"));

@@ -17,6 +17,7 @@ namespace Melvolin.DataInput.Client
             Model.Counter = new CounterV();
             AddTool(new CommitTool("CommitTool"));
             AddTool(new CompareTool("CompareTool"));
+            AddTool(new FunKeyTool("FunKeyTool"));
             AddTool(new InitTool("InitTool"));
             AddTool(new AddDataTool("AddDataTool"));
             AddTool(new PageDownTool("PageDownTool"));

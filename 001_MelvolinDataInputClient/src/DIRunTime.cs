@@ -20,7 +20,7 @@ namespace Melvolin.DataInput.Client
 
         /// <summary>
         /// An empty name fails at once. A class that cannot be loaded leaves IsValid unchanged. On
-        /// success IsValid becomes true, yet the return value is false either way.
+        /// success IsValid becomes true and true is returned.
         /// </summary>
         public bool InitByDll(string name)
         {
@@ -43,7 +43,7 @@ namespace Melvolin.DataInput.Client
             m_ICtrl.RunTime = this;
 
             IsValid = true;
-            return false;
+            return true;
         }
 
         /// <summary>

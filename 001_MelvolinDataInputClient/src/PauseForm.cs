@@ -53,7 +53,7 @@ namespace Melvolin.DataInput.Client
 
         private void PauseForm_Load(object sender, EventArgs e)
         {
-            mStopWatch.Start();
+            mStopWatch.Restart();
             // Label and clock are filled here because the first Tick comes only after 1000 ms.
             timer1.Start();
             if (My.Language == LanguageType.Jp)
