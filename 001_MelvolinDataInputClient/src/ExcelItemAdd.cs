@@ -90,9 +90,8 @@ namespace Melvolin.DataInput.Client
             this.Location = new Point(m_FormSize.posX, m_FormSize.posY);
             this.Size = new Size(m_FormSize.frmWidth, m_FormSize.frmHeight);
 
-            // Escape is registered as hotkey id 100 so WndProc can close the form even while the
-            // embedded browser has focus; it is unregistered in FormClosing.
-            RegisterHotKey(this.Handle, 100, 0, Keys.Escape);
+            // Escape closes the form even while the embedded browser has focus (KeyPreview).
+            this.KeyDown += delegate(object s, KeyEventArgs k) { if (k.KeyCode == Keys.Escape) this.Close(); };
 
 
             string urlName = Application.StartupPath + "\\temp.xls";
@@ -217,7 +216,7 @@ namespace Melvolin.DataInput.Client
 
 
 
-            object oXL = Browser.GetType().InvokeMember("Application",
+            object oXL = m_oDocument.GetType().InvokeMember("Application",
             BindingFlags.GetProperty, null, m_oDocument, null);
             oApp = (Excel.Application)oXL;
             this.InitExcel();
@@ -318,7 +317,6 @@ namespace Melvolin.DataInput.Client
             // be reached.
             m_IfSuccess = ExcelData(false);
             ExcelExit();
-            UnregisterHotKey(this.Handle, 100);
         }
 
 
@@ -511,10 +509,6 @@ namespace Melvolin.DataInput.Client
             oApp.Quit();
 
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(oSheet);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(oBook);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(oApp);
-
             oSheet = null;
             oBook = null;
             oApp = null;
@@ -541,10 +535,6 @@ namespace Melvolin.DataInput.Client
         Excel.Workbook oBook;
         Excel.Worksheet oSheet;
         object m_oDocument;
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        public static extern bool RegisterHotKey(IntPtr hWnd, int id, uint fsModifiers, Keys vk);
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
 
         #region Windows Form Designer generated code
 
