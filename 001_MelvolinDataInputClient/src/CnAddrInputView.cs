@@ -165,7 +165,7 @@ namespace Melvolin.DataInput.Client
                 MyMask = false;
             }
         }
-        private static TempDic m_MyDic = new TempDic();
+        private static UserDic m_MyDic = new UserDic();
         private void kjAddr_TextChanged(object sender, EventArgs e)
         {
             if (MyMask || !cbPrompt.Checked)

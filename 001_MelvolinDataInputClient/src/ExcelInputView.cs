@@ -17,20 +17,7 @@ namespace Melvolin.DataInput.Client
         {
             exItem = new ExcelItem();
             exItem.ReadOnly = true;
-            this.ItemViews.Add(exItem);
-
-            exItem.OnKeyDownEvent += new KeyEventHandler(this.InputView_OnKeyDown);
-            exItem.OnKeyPressEvent += new KeyPressEventHandler(this.InputView_OnKeyPress);
-            exItem.OnKeyUpEvent += new KeyEventHandler(this.InputView_OnKeyUp);
-            exItem.OnMouseDownEvent += new MouseEventHandler(this.InputView_OnMouseDown);
-            exItem.OnMouseMoveEvent += new MouseEventHandler(this.InputView_OnMouseMove);
-            exItem.OnMouseUpEvent += new MouseEventHandler(this.InputView_OnMouseUp);
-            exItem.OnValidatingEvent += new CancelEventHandler(this.InputView_OnValidating);
-
-            exItem.OnErrorEvent += new EventHandler<ErrorEventArgs>(this.InputView_OnErrorEvent);
-            exItem.OnNextItem += new EventHandler<NextItemEventArgs>(this.InputView_OnNextItemEvent);
-
-            pnlItems.Controls.Add(exItem);
+            this.Controls.Add(exItem);
         }
 
 

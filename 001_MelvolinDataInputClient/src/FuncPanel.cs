@@ -15,8 +15,8 @@ namespace Melvolin.DataInput.Client
             InitializeComponent();
             if (My.Language == LanguageType.Jp)
             {
-                tsbPageUp.Text = "次頁";
-                tsbPageDown.Text = "前頁";
+                tsbPageUp.Text = "前頁";
+                tsbPageDown.Text = "次頁";
                 tsbSysHelp.Text = "ヘルプ";
                 tsbRotateImg.Text = "右回転画像";
                 tsbLRotateImg.Text = "左旋转图像";

@@ -709,9 +709,9 @@ namespace Melvolin.DataInput.Client
             if (e.KeyCode == Keys.Delete)
             {
                 TextBox tb = (TextBox)sender;
-                // Delete is only taken over at or after the last character, where it pulls the
-                // next line up. The +1 targets the following line for FormatBackSpace.
-                if (tb.SelectionStart < tb.Text.Length - 1)
+                // Delete is only taken over at the end of the text, where it pulls the next line
+                // up. The +1 targets the following line for FormatBackSpace.
+                if (tb.SelectionStart < tb.Text.Length)
                 {
                     return;
                 }

@@ -967,5 +967,20 @@ namespace Melvolin.DataInput.Client.FmtView
         public List<AbstractItemView> Items = new List<AbstractItemView>();
     }
 
+    /// <summary>
+    /// 表单项: 标题和项目键
+    /// </summary>
+    public class FormItem
+    {
+        public string Title = "";
+        public string ItemKey = "";
 
+        /// <summary>
+        /// 项目键，TableItem 的录入框 Tag 与项目键比较时使用
+        /// </summary>
+        public override string ToString()
+        {
+            return ItemKey;
+        }
+    }
 }

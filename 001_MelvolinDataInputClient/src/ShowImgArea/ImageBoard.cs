@@ -146,11 +146,11 @@ namespace ShowImgArea
                int lt=Convert.ToInt16(entArr[2]);
                int rt=Convert.ToInt16(entArr[3]);
                ImgArea area = new ImgArea();
-               // The four values are margins: up, down, left, right. The area is the view size in
-               // image pixels minus those margins, plus 2. Note that X comes from up and Y from
-               // left.
-               area.Height = Convert.ToInt32(this.Height / this.m_ZoomFactor)-(up+dw-2);
-               area.Width = Convert.ToInt32(this.Width / this.m_ZoomFactor)-(lt+rt-2);
+               // The four values are margins: left, right, top, bottom (held in up, dw, lt, rt).
+               // The area is the view size in image pixels minus those margins, plus 2. X comes
+               // from the left margin and Y from the top one.
+               area.Height = Convert.ToInt32(this.Height / this.m_ZoomFactor)-(lt+rt-2);
+               area.Width = Convert.ToInt32(this.Width / this.m_ZoomFactor)-(up+dw-2);
                area.X = up-1;
                area.Y = lt-1;
                AddShape(area);
