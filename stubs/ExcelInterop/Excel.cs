@@ -1,7 +1,8 @@
 // Stand-in for Microsoft Excel's COM interop assembly (Microsoft.Office.Interop.Excel): no Excel
-// and no COM here. Only the types and members the product calls, doing the work with NPOI:
-// .xls through HSSF, .xlsx through XSSF. It answers as Excel 2003 (Version "11.0"), so a new
-// workbook is an .xls one; an opened workbook is saved in its own format. No process, no window.
+// and no COM here. Only the types and members the product (and the WebBrowser stand-in) calls,
+// doing the work with NPOI: .xls through HSSF, .xlsx through XSSF. It answers as Excel 2003
+// (Version "11.0"), so a new workbook is an .xls one; an opened workbook is saved in its own
+// format. No process, no window.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
