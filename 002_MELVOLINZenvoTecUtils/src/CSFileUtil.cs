@@ -1133,9 +1133,9 @@ namespace MELVOLIN.ZenvoTec.Utils
             // The port is parsed here; a non-numeric FILE_SVR_PORT throws FormatException out of
             // this method.
             m_FtpClient = new FTPClient(m_ftpServer, "", m_userName, m_password, Convert.ToInt32(m_port));
-            // The name is recorded even if the connect fails, so the next call with the same name
-            // returns true at the shortcut above without retrying.
-            m_ServerStr = server;
+            // The name is recorded only when the connect worked, so a failed one is tried again
+            // on the next call.
+            m_ServerStr = m_FtpClient.IsConnect ? server : string.Empty;
             return m_FtpClient.IsConnect;
         }
 

@@ -46,6 +46,7 @@ namespace MELVOLIN.ZenvoTec.Utils
         public void RenameKey(string newKey)
         {
             m_fileKey = newKey;
+            m_FileName = m_dmTime + newKey;
         }
 
         public char ChangeLineChar
@@ -267,8 +268,7 @@ namespace MELVOLIN.ZenvoTec.Utils
         /// <param name="fileKey">文件编号</param>
         public void SetDMInfo(string dir, string dmTime, string fileKey)
         {
-            // The file name is the DM time followed by the file key; RenameKey later changes only
-            // the key field, not this name.
+            // The file name is the DM time followed by the file key; RenameKey rebuilds it.
             m_FileName = dmTime + fileKey;
             m_dir = dir;
             m_dmTime = dmTime;

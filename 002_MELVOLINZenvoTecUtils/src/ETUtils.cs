@@ -355,7 +355,7 @@ namespace MELVOLIN.ZenvoTec.Utils
 
         /// <summary>
         /// The fallback indexes m_DefTimes[0], so it relies on AnalyParam having stored at least
-        /// one pair. An end hour of 24 passes CheckTime but throws in the DateTime constructor.
+        /// one pair. An end hour of 24 means midnight at the end of that day.
         /// </summary>
         public override DateTime GetFinishTime()
         {
@@ -364,13 +364,13 @@ namespace MELVOLIN.ZenvoTec.Utils
             for (int i = 0; i < m_DefTimes.Count; i++)
             {
                 if (NowTime.CompareTo(m_DefTimes[i].DefTime) <= 0)
-                    return new DateTime(Now.Year, Now.Month, Now.Day, Convert.ToInt32(m_DefTimes[i].EndTime.Substring(0,2)), Convert.ToInt32(m_DefTimes[i].EndTime.Substring(2)), 0);
+                    return Now.Date.AddHours(Convert.ToInt32(m_DefTimes[i].EndTime.Substring(0,2))).AddMinutes(Convert.ToInt32(m_DefTimes[i].EndTime.Substring(2)));
 
             }
             // Example: with pairs 0900→1200 and 1500→1800, a batch created at 16:00 matches
             // neither and is due at 12:00 the next day.
             Now = DateTime.Now.AddDays(1);
-            return new DateTime(Now.Year, Now.Month, Now.Day, Convert.ToInt32(m_DefTimes[0].EndTime.Substring(0, 2)), Convert.ToInt32(m_DefTimes[0].EndTime.Substring(2)), 0);
+            return Now.Date.AddHours(Convert.ToInt32(m_DefTimes[0].EndTime.Substring(0, 2))).AddMinutes(Convert.ToInt32(m_DefTimes[0].EndTime.Substring(2)));
         }
         
     }

@@ -224,9 +224,8 @@ namespace MELVOLIN.ZenvoTec.Utils
                 if (isFinish) s = "1";
 
                 int i = 0;
-                // This compares with lowercase "root" only, while GetWorkFinish accepts any case;
-                // "ROOT" here fails Convert.ToInt32 and the method returns false.
-                if (pos != "root") i = System.Convert.ToInt32(pos);
+                // "root" in any case is position 0, as in GetWorkFinish.
+                if (pos.ToUpper() != "ROOT") i = System.Convert.ToInt32(pos);
 
                 string statusStr = "";
                 FileStream readFStream = new FileStream(getProcStatusPath(prjpath), FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -511,6 +510,8 @@ namespace MELVOLIN.ZenvoTec.Utils
 
             using (StreamWriter sw = new StreamWriter(statusPath))
             {
+                // The flag offsets count CRLF line ends, on every platform.
+                sw.NewLine = "\r\n";
                 for (int i = 0; i < values.Count; i++)
                     sw.WriteLine(values[i]);
                 sw.Close();

@@ -77,15 +77,14 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         public FTPClient(string remoteHost, string remotePath, string remoteUser, string remotePass, int remotePort)
         {
             strRemoteHost = remoteHost;
-            // The remotePath argument is ignored; the path starts empty and changes only after a
-            // successful ChDir.
+            // The path starts empty and changes only after a successful ChDir.
             strRemotePath = "";
             strRemoteUser = remoteUser;
             strRemotePass = remotePass;
             strRemotePort = remotePort;
             // The constructor connects at once, and a failed connect or login is not reported;
-            // callers can check IsConnect.
-            Connect();
+            // callers can check IsConnect. After login it changes into remotePath.
+            if (Connect()) ChDir(remotePath);
         }
 
         public void ClearLog()
@@ -486,8 +485,8 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             fStream.Close();
 
             // The completion reply is read only after the data socket closes, since the server
-            // sends 226 once the transfer ends.
-            ReadReply();
+            // sends 226 once the transfer ends; it may already have come with the RETR reply.
+            if (iReplyCode != 226 && iReplyCode != 250) ReadReply();
             if (iReplyCode != 226 && iReplyCode != 250)
             {
                 return false;
@@ -568,7 +567,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
 
                 fStream.Close();
 
-                ReadReply();
+                if (iReplyCode != 226 && iReplyCode != 250) ReadReply();
                 if (iReplyCode != 226 && iReplyCode != 250)
                 {
                     return false;
@@ -649,7 +648,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 }
 
                 // The final reply code is not checked; reaching this point returns true.
-                ReadReply();
+                if (iReplyCode != 226 && iReplyCode != 250) ReadReply();
                 return true;
             }
             catch

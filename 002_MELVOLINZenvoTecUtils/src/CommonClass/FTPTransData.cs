@@ -389,7 +389,6 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 {
                     if (ftpFile.Trim().Equals(file.Trim()))
                     {
-                        ftpClient.DisConnect();
                         if (!ftpClient.RmDir(ftpFile))
                         {
                             ftpClient.DisConnect();
@@ -421,13 +420,12 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 {
                     if (!ftpFile.Trim().Equals(""))
                     {
-                        ftpClient.DisConnect();
                         FTPClient ftpClient1 = new FTPClient(ftpServer, ServerFolder + "/" + ftpFile, name,
                             password, Convert.ToInt32(port));
-                        // A non-null listing from a client opened on the entry is taken to mean it
-                        // is a folder, which is emptied recursively and then removed; otherwise
-                        // the entry is deleted as a file.
-                        if (ftpClient1.Dir("") != null)
+                        // A client that could change into the entry means it is a folder, which is
+                        // emptied recursively and then removed; otherwise the entry is deleted as
+                        // a file.
+                        if (ftpClient1.CurPath != "")
                         {
                             ftpClient1.DisConnect();
                             if (!DeleteDirFolder(ftpServer, port, name, password, ServerFolder + "/" + ftpFile))
