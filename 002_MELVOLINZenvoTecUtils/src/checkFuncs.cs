@@ -23,9 +23,9 @@ namespace MELVOLIN.ZenvoTec.Utils
 
         /// <summary>
         /// Shared by every name check. A static instance means every caller uses the same
-        /// connection object.
+        /// connection object. The connection string is the host's appSettings key InfoDBConnStr.
         /// </summary>
-        static DBAccess infoDB = new DBAccess("Data Source=dbserver.example;Initial Catalog=InfoDB;User ID=sa;Password=<password>");
+        static DBAccess infoDB = new DBAccess(System.Configuration.ConfigurationManager.AppSettings["InfoDBConnStr"] ?? "Data Source=dbserver.example;Initial Catalog=InfoDB;User ID=sa;Password=<password>");
 
         /// <summary>
         /// 番号最後ゼロチェック

@@ -1,0 +1,59 @@
+-- Stand-in data (not a real database): the tables and columns that the project's SQL names,
+-- loaded by sqlserver.py at each start. Written in T-SQL that sqlite also runs.
+-- {pid} tables are given for the sample project 1.
+
+-- main database: connection strings, servers, projects
+CREATE TABLE SYS_SET (IMGSVR_CONSTR nvarchar(200), DATA_CONSTR nvarchar(200), WEB_CONSTR nvarchar(200),
+    UPLUS_CONSTR nvarchar(200), SZ_CONSTR nvarchar(200), LOG_CONSTR nvarchar(200),
+    INFOSVR_CONSTR nvarchar(200), COMPANY_CONSTR nvarchar(200));
+CREATE TABLE PD_SVR_INFO (PDSVR_NAME nvarchar(20) PRIMARY KEY, CONN_STR nvarchar(200), CONN_STR2 nvarchar(200));
+CREATE TABLE PD_ACTWORK_INFO (PROJECT_ID int PRIMARY KEY, PDSVR_NAME nvarchar(20));
+CREATE TABLE PROJECT_INFO (PROJECT_ID int PRIMARY KEY, PROJECT_NAME nvarchar(100), PROJECT_TYPE nvarchar(20), IMG_PATH nvarchar(200));
+CREATE TABLE PROJECT_LOG (PROJECT_ID int PRIMARY KEY, DB_KEY nvarchar(50), PROJECT_TYPE nvarchar(20));
+CREATE TABLE PD_BATCH_INFO (PROJECT_ID int, PD_BATCH_ID int, ACTION_NAME nvarchar(50));
+CREATE TABLE PD_EXPAREA_INFO (PROJECT_ID int, BATCH_ID int, FILE_ID int, IMG_SEQ int, NOTE nvarchar(200), IS_CHECKED bit);
+CREATE TABLE STAT_INFO (PROJECT_ID int, BATCH_ID int, WORK_NAME nvarchar(20), FINISH_TIME datetime);
+CREATE TABLE FILE_SVR_INFO (FILE_SVR_NAME nvarchar(20) PRIMARY KEY, FILE_SVR_ADDR nvarchar(50), FILE_SVR_PORT nvarchar(10),
+    FILE_SVR_USER nvarchar(20), FILE_SVR_PWD nvarchar(20), FILE_SVR_ROOT nvarchar(200));
+CREATE TABLE OS_DATA_INFO (PROJECT_ID int, BATCH_ID int, CMD nvarchar(20), DATA image, OSKEY nvarchar(50), OSPRJ_INFO image);
+CREATE TABLE DBUPT_LOG (MODULE_NAME nvarchar(50), TYPIST_ID nvarchar(20), SQL_TEXT nvarchar(4000), UPT_TIME nvarchar(10));
+
+-- deadlines
+CREATE TABLE ET_DEF_INFO (PROJECT_TYPE nvarchar(20), ET_RULE nvarchar(20), ET_RULE_PARAM nvarchar(200));
+CREATE TABLE ET_PROJECT_INFO (PROJECT_ID int, FINISH_TIME datetime);
+CREATE TABLE ET_PRJ_LOG (PROJECT_ID int, FINISH_TIME datetime, MODULE_NAME nvarchar(50));
+
+-- typists and their permissions
+CREATE TABLE DEPARTMENT_INFO (DEPARTMENT_ID int PRIMARY KEY, DEPARTMENT_NAME nvarchar(50));
+CREATE TABLE TYPIST_INFO (TYPIST_ID nvarchar(20) PRIMARY KEY, DEPARTMENT_ID int);
+CREATE TABLE FORBIDDEB_INFO (TYPIST_ID nvarchar(20), PERMIT_ID int, FORBID_TYPE nvarchar(20));
+CREATE TABLE FORBIDDEB_LOG_INFO (TYPIST_ID nvarchar(20), OP_TYPE nvarchar(1), CL_TYPE nvarchar(20), CL_ID int, OP_TIME nvarchar(14));
+
+-- info database: name tables and settings
+CREATE TABLE LASTNAME_INFO (LN_NAME nvarchar(20), LN_KANA nvarchar(40), IS_VALID bit);
+CREATE TABLE FIRSTNAME_INFO (FN_NAME nvarchar(20), FN_KANA nvarchar(40), IS_VALID bit);
+CREATE TABLE CONFIG_INFO (CONFIG_KEY nvarchar(50) PRIMARY KEY, CONFIG nvarchar(4000));
+
+-- image database of project 1
+CREATE TABLE ORGIMG_1 (BATCH_ID int NOT NULL, FILE_ID int NOT NULL, IMG image, ORG_DIR nvarchar(200), ORG_NAME nvarchar(100),
+    IS_EXCP bit, EXCP_REASON nvarchar(100), IMG_TYPE nvarchar(20), PRIMARY KEY (BATCH_ID, FILE_ID));
+CREATE TABLE TEMPLATE_1 (BATCH_ID int NOT NULL, FILE_ID int NOT NULL, TEMP_INFO image, PRIMARY KEY (BATCH_ID, FILE_ID));
+CREATE TABLE DIVIMG_1 (BATCH_ID int NOT NULL, FILE_ID int NOT NULL, IMG_SEQ int NOT NULL, DATA image, IS_VALID bit,
+    WORK_NAME nvarchar(20), ENTRY_BATCH int, TEMP_ID int, CTRL_NO int, PRIMARY KEY (BATCH_ID, FILE_ID, IMG_SEQ));
+CREATE TABLE DREF_1 (BATCH_ID int, FILE_ID int, IMG_SEQ int, ENTRY_BATCH int);
+CREATE TABLE RST_1 (BATCH_ID int, FILE_ID int, PD_BATCH_ID int, WK_RESULT nvarchar(4000), ALERT_ID int);
+
+-- data database: entry data and output files
+CREATE TABLE DATA_1 (BATCH_ID int PRIMARY KEY, DATA image);
+CREATE TABLE OUTDATA_INFO (PROJECT_ID int, WD_NAME int, FILE_NAME nvarchar(200), DATA image);
+CREATE TABLE RELEASE_FILE (PROJECT_ID int, FILE_DIR nvarchar(14), FILE_NAME nvarchar(200), FILE_DATA image,
+    PRIMARY KEY (PROJECT_ID, FILE_DIR, FILE_NAME));
+
+-- micro entry (006)
+CREATE TABLE WX_ENTRY_CONFIG (TEMP_ID int, CTRL_NO int, WORK_MODE nvarchar(10), CONFIG_INFO nvarchar(4000));
+CREATE TABLE BM_WXENTRY_INFO (BM_POLI_ID int, BM_POLI_STEPID int, CTRL_NAME nvarchar(100), CTRL_PARAM nvarchar(200), HELP_UPTTIME nvarchar(20));
+CREATE TABLE BM_POLICYSTEP_INFO (BM_POLI_ID int, BM_POLI_STEPID int, EW_LIMIT_TIME int, BM_BYIMG bit, BM_WORK_FACTOR float, BM_ERR_FACTOR float);
+CREATE TABLE TEMP_DETAIL_INFO (TEMP_ID int, CTRL_NO int, CTRL_X int, CTRL_Y int, CTRL_W int, CTRL_H int);
+CREATE TABLE WX_ENTRY_LOG (PROJECT_ID int, BATCH_ID int, WORK_NAME char(10) COLLATE Chinese_PRC_CI_AS,
+    TYPIST_ID char(10) COLLATE Chinese_PRC_CI_AS, REQ_TIME datetime, COMMIT_TIME datetime);
+CREATE TABLE WX_BIND_INFO (WX_OPENID nvarchar(50) PRIMARY KEY, TYPIST_ID nvarchar(20));

@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Text;
+using MELVOLIN.ZenvoTec.Utils;
+using Xunit;
+
+namespace MelvolinZenvoTec.Tests
+{
+    // Needs the SQL Server stand-in (stubs/sqlserver/sqlserver.py) on 127.0.0.1 at the port in
+    // SQLSERVER_PORT (default 14330), with its sample data.
+    public class SqlServerTests
+    {
+        static string ConnStr(string db)
+        {
+            string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "14330";
+            return "Data Source=127.0.0.1," + port + ";Initial Catalog=" + db + ";User ID=sa;Password=standin";
+        }
+
+        static readonly DBAccess MainDB = new DBAccess(ConnStr("MainDB"));
+
+        static DataTable Query(DBAccess db, string sql)
+        {
+            DataTable dt = new DataTable();
+            Assert.True(db.getDataFromDb(sql, dt) >= 0, db.getLastError());
+            return dt;
+        }
+
+        // T4: checkName looks the name up in LASTNAME_INFO / FIRSTNAME_INFO (InfoDBConnStr setting)
+        [Fact]
+        public void CheckName_FindsListedName_WarnsOnUnknown()
+        {
+            string msg = "";
+            Assert.Equal(0, checkFuncs.checkName(ItemsStrUtil.combStrs(new List<string> { "ヤマダ タロウ", "山田　太郎" }), 0, ref msg));
+            Assert.Equal(2, checkFuncs.checkName(ItemsStrUtil.combStrs(new List<string> { "ヤマダ ジロウ", "山田　次郎" }), 0, ref msg));
+            Assert.Equal("名的假名发音数据库不存在，请确认", msg);
+            // 佐藤 is listed but not valid
+            Assert.Equal(2, checkFuncs.checkName(ItemsStrUtil.combStrs(new List<string> { "サトウ ハナコ", "佐藤　花子" }), 0, ref msg));
+            Assert.Equal("姓的假名发音数据库不存在，请确认", msg);
+        }
+
+        // T6: the image DB of a project with its own server, the common one otherwise, the data DB
+        [Fact]
+        public void DBUtils_FindsProjectDataAndImageDB()
+        {
+            int type;
+            string img = DBUtils.GetImgDBConnStr(MainDB, "1", out type);
+            Assert.Equal(1, type);
+            Assert.Contains("Initial Catalog=PDImgDB01;", img);
+            Assert.Equal(2, Query(new DBAccess(img), "Select BATCH_ID, FILE_ID From ORGIMG_1 Order By BATCH_ID, FILE_ID").Rows.Count);
+            Assert.Equal(DBUtils.GetImgDBConnStr(MainDB), DBUtils.GetImgDBConnStr(MainDB, "2", out type));
+            Assert.Equal(0, type);
+
+            DataTable data = Query(new DBAccess(DBUtils.GetDataDBConnStr(MainDB)), "Select DATA From DATA_1 Where BATCH_ID=1");
+            Assert.Equal(0x11, ((byte[])data.Rows[0][0])[0]);
+        }
+
+        // T6 / T10: a new project id, then its deadline from the ET_DEF_INFO rule, logged in the log DB
+        [Fact]
+        public void ETUtils_CreatesProjectDeadline()
+        {
+            int pid = DBUtils.GetNewPID(MainDB, "MainDB", "TEST");
+            Assert.Equal(pid + 1, DBUtils.GetNewPID(MainDB, "MainDB", "TEST"));
+            Assert.True(ETUtils.CreateETPrj("TEST", pid, MainDB));
+            DataTable et = Query(MainDB, "Select FINISH_TIME From ET_PROJECT_INFO Where PROJECT_ID=" + pid);
+            double mins = ((DateTime)et.Rows[0][0] - DateTime.Now).TotalMinutes;
+            Assert.InRange(mins, 58, 60);
+            DBAccess logDB = new DBAccess(DBUtils.GetLogDBConnStr(MainDB));
+            Assert.Single(Query(logDB, "Select * From ET_PRJ_LOG Where PROJECT_ID=" + pid).Rows);
+
+            // an unknown rule name writes nothing
+            Assert.False(ETUtils.CreateETPrj("BAD", pid + 1, MainDB));
+            Assert.Empty(Query(MainDB, "Select * From ET_PROJECT_INFO Where PROJECT_ID=" + (pid + 1)).Rows);
+        }
+
+        // T10: DELETE only for 管理; a typist with forbid rows may only use the listed ids
+        [Fact]
+        public void TypistInfo_PermitsAndRefuses()
+        {
+            string cs = ConnStr("MainDB");
+            Assert.True(new TypistInfo("T001", "", "", cs).IsPermit("100", "SEND", "DELETE"));
+            TypistInfo t2 = new TypistInfo("T002", "", "", cs);
+            Assert.False(t2.IsPermit("100", "SEND", "DELETE"));
+            Assert.True(t2.IsPermit("100", "SEND", "EDIT"));
+            Assert.True(t2.IsPermit("100", "SEND", "EDIT"));
+            Assert.False(t2.IsPermit("200", "SEND", "EDIT"));
+            Assert.False(t2.IsPermit("abc", "SEND", "EDIT"));
+            Assert.True(new TypistInfo("T003", "", "", cs).IsPermit("200", "SEND", "EDIT"));
+            Assert.False(new TypistInfo("T999", "", "", cs).IsPermit("100", "SEND", "DELETE"));
+            // one log row a day per typist, op, type and id
+            Assert.Single(Query(MainDB, "Select * From FORBIDDEB_LOG_INFO Where TYPIST_ID='T002' And CL_ID=100").Rows);
+        }
+
+        // T8: the output files of a batch are saved in one transaction; a failing file rolls all back
+        [Fact]
+        public void FileFactory_SavesInOneTransaction()
+        {
+            string dm = DateTime.Now.ToString("yyyyMMddHHmmss");
+            DBAccess dataDB = new DBAccess(DBUtils.GetDataDBConnStr(MainDB));
+            FileFactory ff = new FileFactory(Path.GetTempPath(), dm) { DataDB = dataDB, ProjectID = 1 };
+            CSVFile a = ff.CreateCSVFile("A");
+            a.addLine();
+            a.setItemValue(1, 2, "x");
+            ff.CreateCSVFile("B");
+            Assert.Equal("", ff.SaveAllFiles());
+            string sql = "Select FILE_NAME, FILE_DATA From RELEASE_FILE Where PROJECT_ID=1 And FILE_DIR='" + dm + "' Order By FILE_NAME";
+            DataTable saved = Query(dataDB, sql);
+            Assert.Equal(2, saved.Rows.Count);
+            Assert.Equal("A.csv", saved.Rows[0][0]);
+            Assert.Equal(",x", Encoding.ASCII.GetString((byte[])saved.Rows[0][1]));
+
+            // C goes in first, then A clashes with the saved A: C is rolled back with it
+            FileFactory ff2 = new FileFactory(Path.GetTempPath(), dm) { DataDB = dataDB, ProjectID = 1 };
+            ff2.CreateCSVFile("C");
+            ff2.CreateCSVFile("A");
+            Assert.Equal("A", ff2.SaveAllFiles());
+            Assert.Equal(2, Query(dataDB, sql).Rows.Count);
+        }
+    }
+}
