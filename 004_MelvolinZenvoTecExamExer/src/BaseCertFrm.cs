@@ -217,7 +217,7 @@ namespace Melvolin.ZenvoTec.ExamExer
 #if (!DBG)
                 if (EEProc.Language == "JP")
                 {
-                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.Japanese;
+                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.Jp;
                 }
 #endif
                 CertDataInput.ShowDialog();

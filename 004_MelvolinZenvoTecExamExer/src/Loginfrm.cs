@@ -36,6 +36,7 @@ namespace Melvolin.ZenvoTec.ExamExer
         public Loginfrm()
         {
             InitializeComponent();
+            StrDic.InitStr();
         }
 
         protected override void Dispose(bool disposing)

@@ -251,9 +251,9 @@ namespace Melvolin.ZenvoTec.ExamExer
                 dataInput.InWeb = EEProc.InWeb;
                 dataInput.ShowInTaskbar = false;
                 if (EEProc.Language == "JP")
-                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.JP;
+                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.Jp;
                 else if (EEProc.Language == "EN")
-                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.EN;
+                    Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.En;
                 dataInput.ShowDialog();
             }
 
@@ -358,9 +358,9 @@ namespace Melvolin.ZenvoTec.ExamExer
             dataInput.GetPromptEvent += new DataInput.GetPrompt(m_CurExer.GetPromptEvent);
             dataInput.ShowInTaskbar = false;
             if (EEProc.Language == "JP")
-                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.JP;
+                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.Jp;
             else if (EEProc.Language == "EN")
-                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.EN;
+                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.En;
             dataInput.ShowDialog();
 
             if (m_ExerMsg != "")

@@ -156,7 +156,7 @@ namespace Melvolin.ZenvoTec.ExamExer
 
             if (EEProc.Language == "JP")
             {
-                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.JAPANESE;
+                Melvolin.DataInput.Client.My.Language = Melvolin.DataInput.Client.LanguageType.Jp;
             }
 
             dtiNew.ShowInTaskbar = false;

@@ -89,7 +89,7 @@ namespace Melvolin.ZenvoTec.ExamExer
         /// </summary>
         /// <param name="MethodName">方法名</param>
         /// <param name="MethodArgs">参数列表</param>
-        public object GetResult(string MethodName,object[] MethodArgs) 
+        public object GetResult(string MethodName,params object[] MethodArgs) 
         {
             // Returns null both when InvokeWebService has not succeeded and when the call fails; a
             // null result can also be a real return value, so check LastErr to tell them apart.
