@@ -45,12 +45,6 @@ namespace Melvolin.DataInput.Client
 
         public bool IsRegEvent;
 
-        [DllImport("User32.dll ", EntryPoint = "GetWindowDC")]
-        private static extern IntPtr GetWindowDC(IntPtr hwnd);
-
-        [DllImport("User32.dll", EntryPoint = "ReleaseDC")]
-        private static extern int ReleaseDC(IntPtr hwnd, IntPtr hdc);
-
         public event EventHandler<NextItemEventArgs> OnNextItem;//跳到下项
         public event KeyEventHandler OnKeyDownEvent;
         public event KeyEventHandler OnKeyUpEvent;
@@ -567,8 +561,7 @@ namespace Melvolin.DataInput.Client
                 string[] strs = Text.Split(mark);
                 if (strs.Length > 1)
                 {
-                    IntPtr hdc = GetWindowDC(m.HWnd);
-                    Graphics g = Graphics.FromHdc(hdc);
+                    Graphics g = Graphics.FromHwnd(m.HWnd);
                     SolidBrush b = new SolidBrush(Color.Red);
                     StringBuilder sb = new StringBuilder();
                     sb.Append(strs[0]);
@@ -589,9 +582,6 @@ namespace Melvolin.DataInput.Client
                     }
                     b.Dispose();
                     g.Dispose();
-                    // The DC came from GetWindowDC, so it is handed back with ReleaseDC after the
-                    // Graphics built on it is disposed.
-                    ReleaseDC(m.HWnd, hdc);
                 }
             }
             #endregion
