@@ -13,6 +13,9 @@ using Xunit;
 
 // 001 data-entry window (D1-D4) on samples/001: page 1 holds a required Kanji item (letters too,
 // at most 10), page 2 a fixed-length 4-digit Num item that commits when full.
+// The window's state (My, InputViewFactory) is static: tests of 001 windows share this collection
+// and run their windows through OnUi.
+[Collection("001")]
 public class DataInputTests
 {
     // The windows of all sessions live on one thread, since InputViewFactory keeps the views.
@@ -24,7 +27,7 @@ public class DataInputTests
         t.Start();
     }
 
-    static void OnUi(Action body)
+    internal static void OnUi(Action body)
     {
         Exception error = null;
         ManualResetEvent done = new ManualResetEvent(false);
