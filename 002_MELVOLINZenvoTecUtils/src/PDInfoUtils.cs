@@ -667,6 +667,15 @@ namespace MELVOLIN.ZenvoTec.Utils
             return true;
         }
 
+        // 从数据库读取批次的作业数据
+        public static bool GetEntryData(DBAccess dataDB, EntryData ed, int pid, string bid)
+        {
+            DataTable dt = new DataTable();
+            dataDB.dataAdapter.SelectCommand.Parameters.AddWithValue("@bid", Convert.ToInt32(bid));
+            dataDB.getDataFromDb("Select DATA From DATA_" + pid + " Where BATCH_ID=@bid", dt);
+            return dt.Rows.Count > 0 && GetEntryData((byte[])dt.Rows[0][0], ed);
+        }
+
         private static bool GetEntryData(byte[] data, EntryData ed)
         {
             try

@@ -261,7 +261,9 @@ namespace PelmeVik
                             // replaces it. Elsewhere the icon is only redrawn.
                             if (this.Get_ucPic.Parent.Parent.Name == "tableLayoutPanel_Canvas")
                             {
-                                Control[] ctrl2 = this.Get_ucPic.Parent.Parent.Controls.Find("pnMarkType2428", true);
+                                // The group's header (with its mark panel) is the control added just
+                                // before the group's image row.
+                                Control[] ctrl2 = this.Get_ucPic.Parent.Parent.Controls[this.Get_ucPic.Parent.Parent.Controls.GetChildIndex(this.Get_ucPic.Parent) - 1].Controls.Find("pnMarkType2428", true);
                                 if (ctrl2 != null && ctrl2.Length > 0)
                                 {
                                     // Expects the panel's Tag to hold an integer mark code; a null

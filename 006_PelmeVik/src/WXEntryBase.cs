@@ -166,9 +166,9 @@ namespace PelmeVik
         {
             JobBuffBytes = null;
             JobActInfo = "";
-            // A positive result means an entry step already exists for this batch, so the
+            // A negative result means an entry step already exists for this batch, so the
             // submission is refused before any data is added.
-            if (ed.addEntryStep(workName, typistId) > 0)//作业前检查作业记录
+            if (ed.addEntryStep(workName, typistId) < 0)//作业前检查作业记录
             {
                 msg = "提交失败(已录入该批次作业)";
                 return false;
@@ -216,8 +216,8 @@ namespace PelmeVik
 
                 //执行经服务接口录数据库
                 int rt = -1;
-                // Only SubmitSor 1 sends anything. Any other value leaves rt at -1, which reports
-                // success without a submission.
+                // Only SubmitSor 1 sends anything. Any other value leaves rt at -1; the caller
+                // submits the returned job data itself.
                 if (SubmitSor == 1)
                 {
                     WxWebServiceHX svcsHx = new WxWebServiceHX();
@@ -231,9 +231,9 @@ namespace PelmeVik
                 JobBuffBytes = jRec;
                 JobActInfo = join;
 
-                // The service's zero or negative return counts as success; any positive value
-                // counts as failure.
-                if (rt <= 0)
+                // The service's zero return counts as success; -1 (a failed call) or any other
+                // value counts as failure.
+                if (SubmitSor != 1 || rt == 0)
                 {
                     msg = "提交成功";
                     return true;

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using MELVOLIN.ZenvoTec.Utils;
-using ExamExer;
 
 namespace PelmeVik
 {
@@ -521,10 +520,10 @@ namespace PelmeVik
                         bt_24281.Font = fsx_b;
                         bt_24281.ForeColor = System.Drawing.Color.Red;
 
-                        // The handler is reassigned on every pass of the group loop, so the
-                        // returned handler drives the last group's buttons only. Only the top-row
-                        // digit keys D1 to D4 are matched, not the number pad keys.
-                        DEF_ShortcutKey = new Action<KeyEventArgs>(delegate (KeyEventArgs e)
+                        // Each group adds its handler, so the returned handler drives every
+                        // group's buttons. Only the top-row digit keys D1 to D4 are matched, not
+                        // the number pad keys.
+                        DEF_ShortcutKey += new Action<KeyEventArgs>(delegate (KeyEventArgs e)
                         {
                             if (e.KeyCode == Keys.D1 && fun_btn_1_Click != null)
                             {

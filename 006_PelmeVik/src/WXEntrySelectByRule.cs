@@ -5,7 +5,6 @@ using System.IO;
 using System.Data.SqlClient;  
 using System.Net.NetworkInformation; 
 using MELVOLIN.ZenvoTec.Utils;    
-using MELVOLIN.ZenvoTec.QIUtils;  
 using System.Web.UI.WebControls; 
 using System.Drawing;   
 using System.Windows.Forms; 
@@ -246,7 +245,7 @@ namespace PelmeVik
                 DBAccess dataDBAccess = new DBAccess(DBUtils.GetDataDBConnStr(d8DBAccess));
 
                 ed = new EntryData();
-                MELVOLIN.ZenvoTec.QIUtils.Utils.GetEntryData(dataDBAccess, ed, pid, bid); 
+                PDInfoUtils.GetEntryData(dataDBAccess, ed, pid, bid); 
 
                 //结果上传
                 int iti_1_imgNum  = retSelValueList.Length + imgMixNum;
@@ -726,7 +725,7 @@ namespace PelmeVik
                     int ctrlNO = tmpMaxFram.ctrlNO;
                     int nb_ID = 0;
                     int nf_ID = 0;
-                    int nimgSeq = 0;
+                    int nimgSeq = 1;
                     string imgNIndex = string.Format("{0}_{1}_{2}_{3}_{4}", tmpID, ctrlNO, nb_ID, nf_ID, nimgSeq);
                     //
                     int w = -1;

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Xml;
 using System.Web.UI.WebControls;
 using System.Windows.Forms;
-using MELVOLIN.ZenvoTec.QIUtils;
 using MELVOLIN.ZenvoTec.Utils;
 
 namespace PelmeVik
@@ -335,7 +334,7 @@ namespace PelmeVik
                 DBAccess DBWorkMate = new DBAccess(Config.ConnStr_D8MainDB);
                 DBAccess DBDataInfo = new DBAccess(DBUtils.GetDataDBConnStr(DBWorkMate));
                 deEntryData = new EntryData();
-                Utils.GetEntryData(DBDataInfo, deEntryData, pid, bid);
+                PDInfoUtils.GetEntryData(DBDataInfo, deEntryData, pid, bid);
 
                 // Example: 10 image indexes, 0 hidden snippets and 2 planted ones give 10 - 0 + 2
                 // = 12. AllCount is the visible count from Generate_RootSelectItem plus the
@@ -475,7 +474,7 @@ namespace PelmeVik
             DBAccess DBDataInfo = new DBAccess(DBUtils.GetDataDBConnStr(DBWorkMate));
 
             EntryData imagen = new EntryData();
-            Utils.GetEntryData(DBDataInfo, imagen, System.Convert.ToInt32(myErrProPici), myErrLrPiciID);
+            PDInfoUtils.GetEntryData(DBDataInfo, imagen, System.Convert.ToInt32(myErrProPici), myErrLrPiciID);
 
             int imagCount = imagen.getImgsCnt();
             string[] imgsData = new string[imagCount];
@@ -867,9 +866,9 @@ namespace PelmeVik
                     else if (cutGroup.cutOneList.Count == cutGroupWillMix.cutOneList.Count)
                     {
                         System.Random rd = new System.Random();
-                        // Next(1, 2) only returns 1, so on a tie in size the later group replaces
-                        // the one held so far.
-                        int rdIndex = rd.Next(1, 2);
+                        // Next(1, 3) returns 1 or 2, so on a tie in size the later group replaces
+                        // the one held so far half the time.
+                        int rdIndex = rd.Next(1, 3);
 
                         if (rdIndex == 1)
                         {

@@ -5,13 +5,9 @@ using System.Web.UI.WebControls;
 using System.Drawing;
 using System.IO;
 using System.Xml;
-using EMExer;
-using QIUtils;
 using System.Web.UI;
 using System.Windows.Forms;
-using EMExerForPC;
 using MELVOLIN.ZenvoTec.Utils;
-using MELVOLIN.ZenvoTec.QIUtils;
 
 namespace PelmeVik
 {
@@ -323,7 +319,7 @@ namespace PelmeVik
                 ed = new EntryData();
                 // Entry data is loaded from the data database, whose connection string is itself
                 // read through the main database.
-                MELVOLIN.ZenvoTec.QIUtils.Utils.GetEntryData(dataDBAC, ed, pid, bid);  //获取dataDB数据
+                PDInfoUtils.GetEntryData(dataDBAC, ed, pid, bid);  //获取dataDB数据
                 int AnswerSegcount = Answers.Length;
                 int frameNum = cutImgCount;
                 int yesNumReceive = yesNum;
@@ -905,7 +901,7 @@ namespace PelmeVik
                 titlePanel.Margin = new Padding(0);
                 titlePanel.Location = new System.Drawing.Point(0, 0);
                 titlePanel.Dock = System.Windows.Forms.DockStyle.Fill;
-                titlePanel.BackColor = EMExer.Config.TitleColor;
+                titlePanel.BackColor = Config.TitleColor;
                 FlowLayoutPanel titleflowLayoutPanel = new FlowLayoutPanel();
                 titleflowLayoutPanel.Padding = new Padding(0);
                 titleflowLayoutPanel.Margin = new Padding(0);
@@ -1066,7 +1062,7 @@ namespace PelmeVik
                 titlePanel.Margin = new Padding(0);
                 titlePanel.Location = new System.Drawing.Point(0, 0);
                 titlePanel.Dock = System.Windows.Forms.DockStyle.Fill;
-                titlePanel.BackColor = EMExer.Config.TitleColor;
+                titlePanel.BackColor = Config.TitleColor;
                 FlowLayoutPanel titleflowLayoutPanel = new FlowLayoutPanel();
                 titleflowLayoutPanel.Padding = new Padding(0);
                 titleflowLayoutPanel.Margin = new Padding(0);
@@ -1129,15 +1125,15 @@ namespace PelmeVik
                 flowlLayoutPanel.Margin = new Padding(0);
                 flowlLayoutPanel.Location = new System.Drawing.Point(0, 0);
                 flowlLayoutPanel.AutoSize = false;
-                //计算出flowlayout的大小
-                flowlLayoutPanel.Width = fullImg.Width < (Convert.ToInt32(bodywidth) - 20) ? fullImg.Width : (Convert.ToInt32(bodywidth) - 20);
-                double rate = flowlLayoutPanel.Width * 1d / (fullImg.Width * 1d);
-                flowlLayoutPanel.Height = Convert.ToInt32(fullImg.Height * rate);
-
-                flowlLayoutPanel.BackgroundImageLayout = ImageLayout.Zoom;
-                flowlLayoutPanel.BackgroundImage = fullImg;
                 if (fullImg != null)
                 {
+                    //计算出flowlayout的大小
+                    flowlLayoutPanel.Width = fullImg.Width < (Convert.ToInt32(bodywidth) - 20) ? fullImg.Width : (Convert.ToInt32(bodywidth) - 20);
+                    double rate = flowlLayoutPanel.Width * 1d / (fullImg.Width * 1d);
+                    flowlLayoutPanel.Height = Convert.ToInt32(fullImg.Height * rate);
+
+                    flowlLayoutPanel.BackgroundImageLayout = ImageLayout.Zoom;
+                    flowlLayoutPanel.BackgroundImage = fullImg;
                     //3.添加小图Pane
                     for (int m = 0; m < o.cutOneList.Count; m++)
                     {
@@ -1148,11 +1144,11 @@ namespace PelmeVik
                         {
                             //获取坐标相关信息并解析(宽度,高度)=CutOne
                             Bitmap bitmapMark = null;
-                            // dAreaDef is indexed by m, which matches cutOneList only while the
-                            // group holds one image's regions.
+                            // dAreaDef is indexed by the tile's own region, so a group holding
+                            // several images' regions still finds each tile's area.
                             List<string[]> listIndex = o.dAreaDef;
-                            int thisW = Convert.ToInt32(listIndex[m][2]);
-                            int thisH = Convert.ToInt32(listIndex[m][3]);
+                            int thisW = Convert.ToInt32(listIndex[o.cutOneList[m].subDAreaIndex][2]);
+                            int thisH = Convert.ToInt32(listIndex[o.cutOneList[m].subDAreaIndex][3]);
                             thisW = Convert.ToInt32(thisW * ((rate)));
                             thisH = Convert.ToInt32(thisH * ((rate)));
                             //注意绘制范围:
@@ -1184,10 +1180,10 @@ namespace PelmeVik
 
                             //获取坐标相关信息并解析(Panel位置,宽度,高度,X,Y)=全图
                             List<string[]> list = o.dAreaDef;
-                            int x = Convert.ToInt32(list[m][0]);
-                            int y = Convert.ToInt32(list[m][1]);
-                            int w = Convert.ToInt32(list[m][2]);
-                            int h = Convert.ToInt32(list[m][3]);
+                            int x = Convert.ToInt32(list[o.cutOneList[m].subDAreaIndex][0]);
+                            int y = Convert.ToInt32(list[o.cutOneList[m].subDAreaIndex][1]);
+                            int w = Convert.ToInt32(list[o.cutOneList[m].subDAreaIndex][2]);
+                            int h = Convert.ToInt32(list[o.cutOneList[m].subDAreaIndex][3]);
 
                             // Region coordinates are scaled by the same rate as the panel, so the
                             // overlays sit over the drawn image.
