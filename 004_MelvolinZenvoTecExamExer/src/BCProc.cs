@@ -29,10 +29,6 @@ namespace Melvolin.ZenvoTec.ExamExer
         //根据类型取得和输入员有关的认定资格信息
         public void GetBCInfo(int type)
         {
-            // Runs the lookup only once per instance; later calls keep the first list even when
-            // another type is passed.
-            if (BCList != null)
-                return;
             // With no handler attached, BCList stays null and the next call tries again.
             if (DoPrepCerts != null)
                 BCList = DoPrepCerts(TypistID, type, IsJp);

@@ -29,6 +29,14 @@ namespace Melvolin.ZenvoTec.ExamExer
         {
 			MyProc.GetBCInfo(0);
 			SetListView(lvCerts, MyProc.BCList);
+            this.MyWorkFinish += new WorkFinish(CloseWaitFrm);
+        }
+
+        private void tcMain_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // 基础认证为类型0，分类数据认证为类型1
+            MyProc.GetBCInfo(tcMain.SelectedIndex);
+            SetListView(tcMain.SelectedIndex == 0 ? lvCerts : lvTCerts, MyProc.BCList);
         }
 
         #region 辅助方法
@@ -72,6 +80,7 @@ namespace Melvolin.ZenvoTec.ExamExer
         private void ShowExams(BaseCertInfo bci)
         {
             m_CurCert = bci;
+            m_ExamIsReady = false;
             ListBox lb;
             if (tcMain.SelectedIndex == 0)
             {
@@ -114,7 +123,6 @@ namespace Melvolin.ZenvoTec.ExamExer
             }
             lb.DisplayMember = "Name";
             lb.DataSource = bci.ExamList;
-            this.MyWorkFinish += new WorkFinish(CloseWaitFrm);
         }
 
         #endregion
@@ -145,7 +153,7 @@ namespace Melvolin.ZenvoTec.ExamExer
             }
             else
             {
-                btnExam.Enabled = false;
+                btnTExam.Enabled = false;
                 m_WaitFrm.Msg = StrDic.GetStr("DOWNEXAM");
                 m_WaitFrm.Show();
                 bgwExam.RunWorkerAsync();
@@ -166,6 +174,8 @@ namespace Melvolin.ZenvoTec.ExamExer
                 {
                     if (!cti.IsReady)
                     {
+                        btnExam.Enabled = true;
+                        btnTExam.Enabled = true;
                         MessageBox.Show(StrDic.GetStr("ERR301"), StrDic.GetStr("ERR"),
                             MessageBoxButtons.OK, MessageBoxIcon.Stop);
                         return;
@@ -179,8 +189,19 @@ namespace Melvolin.ZenvoTec.ExamExer
 
         private void DoExam()
         {
+            // 当前页的控件
+            Button btnCurView = btnView;
+            Label lblCurStatus = lblStatus;
+            TextBox tbCurRst = tbExamRst;
+            if (tcMain.SelectedIndex == 1)
+            {
+                btnCurView = btnTView;
+                lblCurStatus = label4;
+                tbCurRst = tbTExamRst;
+            }
             btnExam.Enabled = true;
-            btnView.Enabled = false;
+            btnTExam.Enabled = true;
+            btnCurView.Enabled = false;
             m_ExamEndFlg = false;
             m_ExanRst.Clear();
             // 隐藏主窗体
@@ -190,7 +211,7 @@ namespace Melvolin.ZenvoTec.ExamExer
             {
                 if (m_ExamEndFlg)
                 {
-                    lblStatus.Text = StrDic.GetStr("EXAMINPT");
+                    lblCurStatus.Text = StrDic.GetStr("EXAMINPT");
                     break;
                 }
                 // 做试验
@@ -229,7 +250,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                 return;
             }
             // 显示考试结果
-            btnView.Enabled = true;
+            btnCurView.Enabled = true;
             StringBuilder sbEMsg = new StringBuilder();
             bool bIsPass = true;
             for (int i = 0; i < m_CurCert.ExamList.Count; i++)
@@ -238,16 +259,16 @@ namespace Melvolin.ZenvoTec.ExamExer
                 bIsPass = cti.SetResult(m_ExanRst[i]) ? bIsPass : false;
                 sbEMsg.AppendLine(StrDic.GetStr("TESTTITLE") + cti.Name + cti.ExamMsg);
             }
-            tbExamRst.Text = sbEMsg.ToString();
+            tbCurRst.Text = sbEMsg.ToString();
             // 给出结果提示
             if (bIsPass)
             {
-                lblStatus.Text = StrDic.GetStr("EXAMPASS");
+                lblCurStatus.Text = StrDic.GetStr("EXAMPASS");
                 MyProc.FinishExam(m_CurCert.CertID);
             }
             else
             {
-                lblStatus.Text = StrDic.GetStr("EXAMFAIL");
+                lblCurStatus.Text = StrDic.GetStr("EXAMFAIL");
             }
         }
 
@@ -418,6 +439,7 @@ namespace Melvolin.ZenvoTec.ExamExer
             this.tcMain.SelectedIndex = 0;
             this.tcMain.Size = new System.Drawing.Size(731, 507);
             this.tcMain.TabIndex = 0;
+            this.tcMain.SelectedIndexChanged += new System.EventHandler(this.tcMain_SelectedIndexChanged);
             // 
             // tpBaseCert
             // 

@@ -205,6 +205,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                 {
                     if (!ExamInfo.IsReady)
                     {
+                        this.btnExam.Enabled = true;
                         MessageBox.Show(StrDic.GetStr("ERR301"),
                             StrDic.GetStr("ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
@@ -230,7 +231,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                 if (m_ExamEndFlg)
                 {
                     this.lblStatus.Text = StrDic.GetStr("EXAMINPT");
-                    return;
+                    break;
                 }
 
                 File.Copy(ExamInfo.DataFile, ExamInfo.DataFile + "n", true);

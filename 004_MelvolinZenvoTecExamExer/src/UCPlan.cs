@@ -279,7 +279,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                         {
                             int sj = Convert.ToInt32(m_PlanCells[j].StartTime);
                             int ej = Convert.ToInt32(m_PlanCells[j].EndTime);
-                            if ((si > sj && si < ej) || (ei > sj && ei < ej))
+                            if (si < ej && sj < ei)
                             {
                                 System.Windows.Forms.MessageBox.Show(m_PlanCells[i].StartTime + "和" + m_PlanCells[j].StartTime + "开始的预约时段时间重合，不能预约！"
                                     , StrDic.GetStr("ERR"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
@@ -320,7 +320,12 @@ namespace Melvolin.ZenvoTec.ExamExer
                     m_PlanDataInfo.BookingInfo[j + 2], Convert.ToInt32(m_PlanDataInfo.BookingInfo[j + 3]), m_PlanDataInfo.BookingInfo[j + 4]);
                 cel.Invalidate();
             }
-
+            // 新计划的时段较少时，去掉多余的格子
+            while (m_PlanCells.Count > i)
+            {
+                tpBooking.Controls.Remove(m_PlanCells[i]);
+                m_PlanCells.RemoveAt(i);
+            }
         }
 
         private void pbHelp_MouseEnter(object sender, EventArgs e)

@@ -124,11 +124,12 @@ namespace Melvolin.ZenvoTec.ExamExer
 		public void SetInfo(List<string> infos)
 		{
 			m_Infos = infos;
+			StartHour = 8;
+			HourInterval = 2;
+			ShowHours = 24;
+			m_HourWidth = Convert.ToSingle((pnlDay.Width*1.0 - MarginLR*2)/ShowHours);
 			if (infos.Count == 0 || infos.Count % 2 != 0)
 			{
-				StartHour = 8;
-				HourInterval = 2;
-				ShowHours = 24;
 				return;
 			}
 			// Parse errors are ignored, and the settings reached so far are kept.
