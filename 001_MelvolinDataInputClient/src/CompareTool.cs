@@ -31,6 +31,11 @@ namespace Melvolin.DataInput.Client
         {
             if (Enabled && !IsSuspended)
             {
+                // 提交后画面已关闭（CompareTTool 同样）
+                if (My.CurrentInputView == null)
+                {
+                    return;
+                }
                 if (!(sender is IItemView))
                 {
                     return;
