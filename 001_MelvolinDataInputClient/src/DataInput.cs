@@ -439,6 +439,18 @@ namespace Melvolin.DataInput.Client
             }
         }
 
+        /// <summary>
+        /// 演示图：主程序的 GetHelpImageEvent
+        /// </summary>
+        public List<byte[]> GetHelpImages(int groupid)
+        {
+            if (GetHelpImageEvent == null)
+            {
+                return null;
+            }
+            return GetHelpImageEvent(groupid);
+        }
+
         public string[] GetPromptsInfo(string kind, string key)
         {
             if (GetPromptEvent == null)

@@ -277,6 +277,7 @@ namespace Melvolin.DataInput.Client
                     return;
                 }
                 m_PrevFrm.GroupID = My.MainForm.DemoGroupID;
+                m_PrevFrm.GetHelpImageEvent += new DataInput.GetHelpImage(My.MainForm.GetHelpImages);
                 m_PrevFrm.Show();
                 return;
             }

@@ -76,6 +76,9 @@ namespace Melvolin.DataInput.Client
         public static bool MaskCCtrl;
         public static bool EnableImgCtrl;
 
-        public static MELVOLIN.ZenvoTec.Utils.DBAccess DB;
+        /// <summary>
+        /// 主库(设定 MainDBConnStr)：全图模式从这里取得图像库
+        /// </summary>
+        public static MELVOLIN.ZenvoTec.Utils.DBAccess DB = new MELVOLIN.ZenvoTec.Utils.DBAccess(System.Configuration.ConfigurationManager.AppSettings["MainDBConnStr"] ?? "Data Source=127.0.0.1,14330;Initial Catalog=MainDB;User ID=sa;Password=standin");
     }
 }
