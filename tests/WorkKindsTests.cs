@@ -504,4 +504,29 @@ public class WorkKindsTests
         Assert.Equal("ABD", Saved("ET1", 0));
         Assert.Equal("ABD", Saved("ETAns", 0));
     }
+
+    // The pause window is shown again for each pause; its clock starts from zero every time.
+    [Fact]
+    public void PauseClockStartsAgain()
+    {
+        string shown = null;
+        DataInputTests.OnUi(delegate
+        {
+            PauseForm f = new PauseForm();
+            Timer t = new Timer();
+            t.Tick += delegate
+            {
+                shown = All(f).OfType<Label>().Select(l => l.Text).First(x => x.Contains("秒"));
+                f.Close();
+            };
+            t.Interval = 1500;
+            t.Start();
+            f.ShowDialog();
+            Assert.Contains("0分1秒", shown);
+            t.Interval = 200;
+            f.ShowDialog();
+            t.Stop();
+        });
+        Assert.Contains("0分0秒", shown);
+    }
 }
