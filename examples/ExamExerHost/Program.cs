@@ -1,4 +1,5 @@
-// 004 ExamExer 的宿主示例：用 Loginfrm 登录，把 samples 文件夹中的测试、练习、认证和自检批次交给 004 的画面。
+// 004 ExamExer 的宿主示例：用 Loginfrm 登录，把样本文件夹（参数，默认 samples/004）中的测试、练习、认证和
+// 自检批次交给 004 的画面。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,13 +11,17 @@ namespace ExamExerHost
 {
     public static class Program
     {
-        public static string SampleDir = Path.Combine(Application.StartupPath, "samples");
+        public static string SampleDir = Path.Combine("samples", "004");
         public static string WorkDir = Path.Combine(Path.GetTempPath(), "ExamExerHost");
         static List<int> m_PassedCerts = new List<int>();
 
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
+            if (args.Length > 0)
+            {
+                SampleDir = args[0];
+            }
             Loginfrm login = new Loginfrm();
             login.ConfigFilePath = Path.Combine(Application.StartupPath, "ServerConfig.ini");
             if (login.ShowDialog() != DialogResult.OK)
@@ -112,7 +117,7 @@ namespace ExamExerHost
             return dic;
         }
 
-        static void ShowPlan(EEProc proc)
+        public static void ShowPlan(EEProc proc)
         {
             Form frm = new Form();
             UCPlan plan = new UCPlan();
