@@ -8,6 +8,9 @@ namespace EMWebUpgrade
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
+    using Melvolin.ZenvoTec.ExamExer;
+    using Melvolin.ZenvoTec.Login;
+    using LanguageHelper = Melvolin.ZenvoTec.Login.StrDic;
 
     public class AutoUpgradeDialog : Form
     {
@@ -59,7 +62,7 @@ namespace EMWebUpgrade
             KillCurrentRunProgram();
 
             m_WebService = new WebServiceMethod(Program.ServerUrl, "EMMainCtrlSvr", "Service");
-            if(!m_WebService.InvokeService(null))
+            if(!m_WebService.InvokeWebService(null))
             {
                 MessageBox.Show(LanguageHelper.GetStr("INFO100"), LanguageHelper.GetStr("ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;

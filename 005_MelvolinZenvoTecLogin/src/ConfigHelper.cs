@@ -15,6 +15,7 @@ namespace Melvolin.ZenvoTec.Login
         public static ServerConfigSection ServerConfig;
             
         private static SysConfigSection m_SysConfig;
+        private static Configuration m_SysConfigSource;
 
         public static void Load()
         {
@@ -29,7 +30,7 @@ namespace Melvolin.ZenvoTec.Login
         /// </summary>
         public static int GetServerVerNo()
         {
-            object ret = Program.Service.getResult("GetClientVerByToken", new object[] {Program.VER_TOKEN});
+            object ret = Program.Service.GetResult("GetClientVerByToken", new object[] {Program.VER_TOKEN});
             if (ret == null)
             {
                 return -1;
@@ -46,6 +47,12 @@ namespace Melvolin.ZenvoTec.Login
         public static int GetLocalVerNo()
         {
             return m_SysConfig.LocalVerNo;
+        }
+
+        public static void SetLocalVerNo(int verNo)
+        {
+            m_SysConfig.LocalVerNo = verNo;
+            m_SysConfigSource.Save();
         }
 
         private static void LoadServerConfig()
@@ -76,6 +83,7 @@ namespace Melvolin.ZenvoTec.Login
             map.ExeConfigFilename = ConfigHelper.SysConfigFileName;
             Configuration configSource = ConfigurationManager.OpenMappedExeConfiguration(
                 map, ConfigurationUserLevel.None);
+            m_SysConfigSource = configSource;
 
             m_SysConfig = configSource.GetSection(SysConfigSection.SectionName) as SysConfigSection;
 

@@ -15,8 +15,10 @@ namespace Melvolin.ZenvoTec.Login
         public static string Token = "";
         public static bool CheckUpgrade = true;
         public static string ServerUrl = "";
-        [DllImport("kernel32.dll ")]
-        public static extern int GetOEMCP();
+        public static int GetOEMCP()
+        {
+            return System.Globalization.CultureInfo.CurrentCulture.TextInfo.OEMCodePage;
+        }
 
         public static string Language = "CN";
         public static string VER_TOKEN = "WEBTRAIN";
@@ -54,7 +56,10 @@ namespace Melvolin.ZenvoTec.Login
         /// Stays null until assigned, and ConfigHelper.GetServerVerNo calls through it, so it must
         /// be set before any version query.
         /// </summary>
-        public static WebService.WebServiceMethod Service = null;
+        public static Melvolin.ZenvoTec.ExamExer.WebServiceMethod Service = null;
+
+        //旧的FTP更新程序(EntryAutoUpdate/UpdateProgress)使用
+        public static InitIniInfo ConfigInfo;
     }
 
     /// <summary>
@@ -109,6 +114,7 @@ namespace Melvolin.ZenvoTec.Login
             dic.Add("ERR", "错误信息");
             dic.Add("PROMPT", "提示信息");
             dic.Add("QUES", "确认信息");
+            dic.Add("UPDATE", "自动升级工具");
 
             dic.Add("INFO100", "连接服务器失败，请和示例公司技术支持人员联系！");
             dic.Add("INFO101", "更新任务执行失败！");
@@ -138,12 +144,13 @@ namespace Melvolin.ZenvoTec.Login
             dic.Add("ERR", "エラーメッセージ");
             dic.Add("PROMPT", "メッセージ");
             dic.Add("QUES", "確認メッセージ");
+            dic.Add("UPDATE", "自動更新ツール");
 
             dic.Add("INFO100", "サーバーに接続できません。サポート窓口までご連絡ください。");
             dic.Add("INFO101", "更新が失敗！");
             dic.Add("INFO102", "最新版があります、今更新します。");
             dic.Add("INFO103", "更新完了！");
-            dic.Add("INFO104", "更新プログラムがありました。更新をインストールします。");
+            dic.Add("INFO104", "サーバーの最新バージョンを取得できません！");
             dic.Add("INFO105", "ユーザーのログアウトに失敗しました。サポート窓口までご連絡ください。");
             dic.Add("INFO106", "登録ＩＤを入力ください。");
             dic.Add("INFO107", "登録ＩＤ或いはパスワードが正しくないです。再入力ください。");
