@@ -41,11 +41,8 @@ public class WorkKindsTests
         return ed;
     }
 
-    // Each test's pages get views of their own: InputViewFactory keeps the views by CtrlDef and
-    // FmtView across windows, with the states and handlers the last work kind left on them.
     EntryData Save(EntryData ed)
     {
-        for (int i = 0; i < ed.getImgsCnt(); i++) ed.SetImgFV(i, m_Data);
         Assert.True(ed.saveDataFile(m_Data));
         return ed;
     }
@@ -528,5 +525,21 @@ public class WorkKindsTests
             t.Stop();
         });
         Assert.Contains("0分0秒", shown);
+    }
+
+    // 004 shows an exam's errors (RST disables the items without a difference), then the next exam
+    // in the same process gets views of its own: every item takes typing again.
+    [Fact]
+    public void EXAM_AfterRSTTakesEveryItem()
+    {
+        string xml = "<BAT><IP><C TempID=\"1\" CtrlNo=\"1\" CtrlDef=\"JpName\" /></IP><IMG N=\"1_1_1_1_1.png\" S=\"0\" L=\"0\"><D T=\"ANS\">\"A\"|\"B\"</D>";
+        File.WriteAllText(m_Data, xml + "<D T=\"EXAM\">\"A\"|\"C\"</D></IMG></BAT>");
+        Session("RST", "RST", "ANS,EXAM", di => Assert.Equal(1, My.CurItemIdx));
+        File.WriteAllText(m_Data, xml + "</IMG></BAT>");
+        Session("EXAM", "EXAM", "ANS", delegate
+        {
+            Assert.Equal(0, My.CurItemIdx);
+            Assert.All(My.CurrentInputView.ItemViews.Cast<Control>(), c => Assert.True(c.Enabled));
+        });
     }
 }

@@ -183,7 +183,7 @@ namespace Melvolin.DataInput.Client
         }
 
         /// <summary>
-        /// 录入画面由 InputViewFactory 保留给下一个录入画面使用，所以从控制器注销并移出，不随本画面释放。
+        /// 关闭时从控制器注销当前录入画面，并移出录入区。
         /// </summary>
         private void DataInput_FormClosed(object sender, FormClosedEventArgs e)
         {

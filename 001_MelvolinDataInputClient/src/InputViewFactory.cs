@@ -4,11 +4,12 @@ namespace Melvolin.DataInput.Client
 {
     /// <summary>
     /// 入力画面のファクトリ。CtrlDef と FmtView（LP画面の書式）ごとに画面を保持し、
-    /// 使用中でない画面は同じインスタンスを返す。
+    /// 使用中でない画面は同じインスタンスを返す。新しい DataInput ウィンドウには新しい画面を渡す。
     /// </summary>
     public static class InputViewFactory
     {
         private static Dictionary<string, List<IInputView>> m_Views = new Dictionary<string, List<IInputView>>();
+        private static DataInput m_Owner;
 
         /// <summary>
         /// すべての画面を未使用にする
@@ -29,6 +30,12 @@ namespace Melvolin.DataInput.Client
         /// </summary>
         public static IInputView CreateInputView(string ctrlDef, string fmtView)
         {
+            // 前の DataInput の作業種類が設定した状態（Enabled、ReadOnly）とイベントハンドラは引き継がない
+            if (m_Owner != My.MainForm)
+            {
+                m_Views.Clear();
+                m_Owner = My.MainForm;
+            }
             string key = ctrlDef + "\n" + fmtView;
             if (!m_Views.ContainsKey(key))
             {
