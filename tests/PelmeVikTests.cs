@@ -15,6 +15,9 @@ using Xunit;
 // SQL Server stand-in (SQLSERVER_PORT or 14330). Sample images: stubs/soap/data/images.
 public class PelmeVikTests
 {
+    // Mono posts BackgroundWorker completions to the thread of the first control: make it the OnUi one.
+    public PelmeVikTests() { DataInputTests.OnUi(delegate { new Control().Dispose(); }); }
+
     const int PID = 1001;
     static readonly string[] Forms = { "13_1_3_1_1", "13_1_3_1_2" };
     static readonly string[] Chars = { "11_1_2_1_1", "11_1_2_1_2", "11_1_2_1_3", "11_1_2_1_4" };

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using MELVOLIN.ZenvoTec.Utils;
 using Xunit;
@@ -31,6 +32,8 @@ namespace MelvolinZenvoTec.Tests
         [Fact]
         public void CheckName_FindsListedName_WarnsOnUnknown()
         {
+            // checkFuncs reads InfoDBConnStr once; the launcher tests' RefreshSection can have dropped it by then
+            typeof(checkFuncs).GetField("infoDB", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new DBAccess(ConnStr("InfoDB")));
             string msg = "";
             Assert.Equal(0, checkFuncs.checkName(ItemsStrUtil.combStrs(new List<string> { "ヤマダ タロウ", "山田　太郎" }), 0, ref msg));
             Assert.Equal(2, checkFuncs.checkName(ItemsStrUtil.combStrs(new List<string> { "ヤマダ ジロウ", "山田　次郎" }), 0, ref msg));

@@ -14,6 +14,9 @@ namespace MelvolinZenvoTec.Tests
     // deadline rules, processing base, CRC32. Paths joined with "\" need MONO_IOMAP=all.
     public class Utils002MoreTests
     {
+        // Mono posts BackgroundWorker completions to the thread of the first control: make it the OnUi one.
+        public Utils002MoreTests() { DataInputTests.OnUi(delegate { new Control().Dispose(); }); }
+
         static string Env(string name, string def)
         {
             string v = Environment.GetEnvironmentVariable(name);
