@@ -227,6 +227,23 @@ namespace MelvolinZenvoTec.Tests
             form.Close();
         }
 
+        // T5: an added word is stored once, and in the order FindWords searches
+        [Fact]
+        public void UserDic_AddWordOnceAndInOrder()
+        {
+            UserDic dic = new UserDic();
+            Assert.True(dic.AddWord("北京市"));
+            Assert.False(dic.AddWord("北京市"));
+            Assert.Equal(new[] { "北京市" }, dic.FindWords("北京").Select(w => w.Word));
+
+            dic = new UserDic();
+            foreach (string w in new[] { "apple", "apply", "application", "app" })
+            {
+                Assert.True(dic.AddWord(w));
+            }
+            Assert.Equal(new[] { "apple", "application", "apply" }, dic.FindWords("appl").Select(w => w.Word).OrderBy(w => w));
+        }
+
         // T9: a form layout saved and reloaded, then one form's items replaced from XML
         [Fact]
         public void FormLayout_SaveLoadAndSetForm()

@@ -305,17 +305,9 @@ namespace MELVOLIN.ZenvoTec.Utils
                 while (low <= high)
                 {
                     mid = (low + high) / 2;
-                    // Compare returns 0 when one word is a prefix of the other, so a hit means a
-                    // shared prefix, not equality.
-                    int cmp = Compare(word, m_Words[mid].Word);
-                    if (cmp == 0)
-                    {//文字相同
-                        if (word == m_Words[mid].Word) return false;
-                        // A word differing from a prefix-equal entry goes just before it, keeping
-                        // prefix groups together.
-                        m_Words.Insert(mid, info);
-                        return true;
-                    }
+                    // The order of LoadDic's sort, in which only the same word compares equal.
+                    int cmp = MyCompare(info, m_Words[mid]);
+                    if (cmp == 0) return false;//文字相同
                     if (cmp > 0) low = mid + 1; else high = mid - 1;
                 }
                 m_Words.Insert(low, info);
