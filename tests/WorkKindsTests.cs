@@ -294,6 +294,7 @@ public class WorkKindsTests
             {
                 Enter();
                 Assert.Equal(new[] { StrDic.GetStr("ErrorQCSelect") }, m_Boxes);
+                Assert.True(Item().Focused);
             }
             Key((Keys)mark0[0], char.ToLower(mark0[0]));
             Item().Text = "ABC";
@@ -468,6 +469,7 @@ public class WorkKindsTests
             Assert.Equal("1", di.GetCompleteStatus());
         });
         Assert.Equal("ABE", Saved("FDV1", 0));
+        Assert.Equal("1234", Saved("FDV1", 1));
     }
 
     // IG: the pages a pass was told to ignore.
@@ -540,6 +542,77 @@ public class WorkKindsTests
         {
             Assert.Equal(0, My.CurItemIdx);
             Assert.All(My.CurrentInputView.ItemViews.Cast<Control>(), c => Assert.True(c.Enabled));
+        });
+    }
+
+    // C keeps only page 1 (page 0 agrees): the picture marked is that page's, not the list position's.
+    [Fact]
+    public void C_ShowsPictureOfSkippedToPage()
+    {
+        Save(Batch(e2a: "ABC", e2b: "1235"));
+        Session("C1", "C", "E1,E2", di =>
+        {
+            Assert.Equal(1, di.Model.ImageInfos[0].ID);
+            Assert.True(di.CurImgInfo.IsCurImg);
+        });
+    }
+
+    // Three pages: Kanji of letters, Kanji of digits and '-', Num.
+    const string ThreePages = "<BAT><IP><C TempID=\"1\" CtrlNo=\"1\" CtrlDef=\"Kanji\" ValidChars=\"[E]\" />"
+        + "<C TempID=\"1\" CtrlNo=\"3\" CtrlDef=\"Kanji\" ValidChars=\"[N][-]\" /><C TempID=\"1\" CtrlNo=\"2\" CtrlDef=\"Num\" /></IP>"
+        + "<IMG N=\"1_1_1_1_1.png\" S=\"0\" L=\"0\" /><IMG N=\"1_3_1_1_3.png\" S=\"0\" L=\"0\" /><IMG N=\"1_2_1_1_2.png\" S=\"0\" L=\"0\" /></BAT>";
+
+    static void ClickPanel(string button)
+    {
+        ((ToolStripButton)typeof(FuncPanel).GetField(button, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(My.HelpPanel)).PerformClick();
+        Application.DoEvents();
+    }
+
+    // The second Kanji page takes its own rules; the panel's 上一件 / 下一件 move one page
+    // whatever Shift key came before.
+    [Fact]
+    public void E_PageRulesAndPanelPaging()
+    {
+        File.WriteAllText(m_Data, ThreePages);
+        Session("E1", "E", "", di =>
+        {
+            Type("AB");
+            Enter();
+            Type("12");
+            Assert.Equal("12", Text);
+            Enter();
+            ShiftKey(Keys.Home);
+            ClickPanel("tsbPageDown");
+            Assert.Equal(1, di.Model.CurrentDataIndex);
+            ShiftKey(Keys.End);
+            ClickPanel("tsbPageUp");
+            Assert.Equal(1, di.Model.CurrentDataIndex);
+            ShiftKey(Keys.Home);
+            ClickPanel("tsbPageDown");
+            Assert.Equal(1, di.Model.CurrentDataIndex);
+        });
+    }
+
+    // UDB: image above, entry area below with room for the item.
+    [Fact]
+    public void UDB_ShowsEntryArea()
+    {
+        Save(Batch());
+        Session("E3", "E", "", di => Assert.True(di.InpAreaHeight >= Item().Height), Constants.EW_LAYOUT_TYPE + "=UDB");
+    }
+
+    // QCM on a page where all passes agree (its item disabled): Enter to the window goes on.
+    [Fact]
+    public void QCM_PageWithoutEnabledItemTakesKeys()
+    {
+        Save(Pass(Batch(e2a: "ABC", e2b: "1235"), "C1", "ABC", "1234"));
+        Session("QCM1", "QCM", "E1,E2,C1", di =>
+        {
+            Assert.False(Item().Enabled);
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(di, new object[] { Message.Create(di.Handle, 0x100, (IntPtr)Keys.Return, IntPtr.Zero) });
+            Application.DoEvents();
+            Assert.Equal(1, di.Model.CurrentDataIndex);
         });
     }
 }

@@ -630,6 +630,7 @@ namespace Melvolin.DataInput.Client
 				// Deactivating in finally lets the tool be activated again, even after an error or
 				// an early return.
 				DeactivateTool();
+				key = Keys.Next;
 			}
 		}
 

@@ -120,6 +120,11 @@ namespace Melvolin.DataInput.Client
             this.Text = Constants.Title;
             this.Load += new System.EventHandler(this.DataInput_Load);
             this.Shown += new System.EventHandler(this.DataInput_Shown);
+            this.EnabledChanged += new System.EventHandler(this.DataInput_EnabledChanged);
+            this.KeyPreview = true;
+            this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.DataInput_KeyDown);
+            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.DataInput_KeyPress);
+            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.DataInput_KeyUp);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DataInput_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.DataInput_FormClosed);
             this.scMain.Panel1.ResumeLayout(false);

@@ -108,6 +108,7 @@ namespace Melvolin.DataInput.Client
             if (LayoutType == "UDB" || LayoutType == "UDS")
             {
                 scMain.Orientation = Orientation.Horizontal;
+                scMain.SplitterDistance = scMain.Height / 3;
             }
             My.MarkText = lblMark;
             My.NoteText = lblNote;
@@ -149,7 +150,94 @@ namespace Melvolin.DataInput.Client
             }
             if (My.CurrentInputView != null)
             {
-                My.CurrentInputView.GetFocus();
+                FocusInput();
+            }
+        }
+
+        /// <summary>
+        /// 模态窗口(暂停、帮助、消息框)关闭时本画面重新有效：焦点回到录入中的项目
+        /// </summary>
+        private void DataInput_EnabledChanged(object sender, EventArgs e)
+        {
+            if (!Enabled)
+            {
+                return;
+            }
+            BeginInvoke((MethodInvoker)delegate
+            {
+                if (My.CurrentInputView != null && My.CurItemIdx < My.CurrentInputView.ItemViews.Count)
+                {
+                    My.CurrentInputView.ItemViews[My.CurItemIdx].GetFocus();
+                    if (KeyTarget != null)
+                    {
+                        Focus();
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// 本页没有有效的项目时(QCM 各次一致、ME 没有 * 的项目等)，按键不经过项目，直接交给控制器
+        /// </summary>
+        private InputViewBase KeyTarget
+        {
+            get
+            {
+                InputViewBase view = My.CurrentInputView as InputViewBase;
+                if (view == null)
+                {
+                    return null;
+                }
+                foreach (Control item in view.ItemViews)
+                {
+                    if (item.Enabled)
+                    {
+                        return null;
+                    }
+                }
+                return view;
+            }
+        }
+
+        /// <summary>
+        /// 焦点给当前录入画面；本页没有有效的项目时给本画面，按键由本画面交给控制器
+        /// </summary>
+        private void FocusInput()
+        {
+            My.CurrentInputView.GetFocus();
+            if (KeyTarget != null)
+            {
+                Focus();
+            }
+        }
+
+        private void DataInput_KeyDown(object sender, KeyEventArgs e)
+        {
+            InputViewBase view = KeyTarget;
+            if (view != null)
+            {
+                view.RaiseOnKeyDownEvent(sender, e);
+                // 与最后一个项目的 Enter 相同：下一页
+                if (e.KeyCode == Keys.Return && !e.Handled)
+                {
+                    view.NextPage();
+                }
+            }
+        }
+
+        private void DataInput_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (KeyTarget != null)
+            {
+                KeyTarget.RaiseOnKeyPressEvent(sender, e);
+            }
+        }
+
+        private void DataInput_KeyUp(object sender, KeyEventArgs e)
+        {
+            if (KeyTarget != null)
+            {
+                KeyTarget.RaiseOnKeyUpEvent(sender, e);
             }
         }
 
@@ -167,8 +255,9 @@ namespace Melvolin.DataInput.Client
             if (MessageBox.Show(StrDic.GetStr("INFO111"), StrDic.GetStr("QUES"),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                // 与 F7 提交未完成的作业相同：正在录入的最后一件不保存
-                if (Model.DataInfos.Count > 0)
+                // 与 F7 提交未完成的作业相同：正在录入的最后一件不保存。
+                // 没有提交工具的作业(FDV)以关闭画面结束，各件都保存
+                if (Model.DataInfos.Count > 0 && Controller.Tools.Find(t => t.Name == "CommitTool") != null)
                 {
                     Model.DataInfos.RemoveAt(Model.DataInfos.Count - 1);
                 }
@@ -243,7 +332,7 @@ namespace Melvolin.DataInput.Client
             Controller.AddObserver(My.CurrentInputView);
             My.CurrentInputView.OnKeyDownEvent += new KeyEventHandler(InputView_OnKeyDownEvent);
             My.CurrentInputView.Text = Model.DataInfos[Model.CurrentDataIndex].Data;
-            My.CurrentInputView.GetFocus();
+            FocusInput();
             My.RunTime.StartPage();
         }
 

@@ -325,7 +325,8 @@ namespace Melvolin.DataInput.Client
         public bool CreatePage(Panel pnlView, ImageInfo imgInfo)
         {
             // Shows a single image; the panel is rebuilt only when the view differs from the one
-            // already shown, so an unchanged view keeps its state.
+            // already shown. The image's properties are set in either case, since the same view
+            // serves every image of its CtrlDef.
             int x = 0;
             InputViewFactory.AllInputViewUnusing();
             IInputView inpView = InputViewFactory.CreateInputView(imgInfo["CtrlDef"].ToString(), imgInfo.FmtView);
@@ -339,11 +340,10 @@ namespace Melvolin.DataInput.Client
             // previous mapping.
             m_InpDic.Clear();
             m_InpDic.Add(imgInfo, inpView);
-
+            inpView.SetProperties(imgInfo.Properties);
             if (pnlView.Controls.Count == 0 || !inpView.Equals(pnlView.Controls[0] as IInputView))
             {
                 pnlView.Controls.Clear();
-                inpView.SetProperties(imgInfo.Properties);
                 if (x == 0 && imgInfo.Properties.ContainsKey("StartX"))
                 {
                     try { x = Convert.ToInt32(inpView.GetProperty("StartX")); }

@@ -60,6 +60,7 @@ namespace Melvolin.DataInput.Client
                 // Always deactivates, even when an error occurs, so the tool can be triggered
                 // again.
                 DeactivateTool();
+                key = Keys.Next;
             }
         }
         #region IKeyboardListener 成员

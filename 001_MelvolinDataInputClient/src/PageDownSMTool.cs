@@ -73,6 +73,7 @@ namespace Melvolin.DataInput.Client
             finally
             {
                 DeactivateTool();
+                key = Keys.Next;
             }
         }
 

@@ -84,6 +84,7 @@ namespace Melvolin.DataInput.Client
             finally
             {
                 DeactivateTool();
+                key = Keys.Next;
             }
         }
 

@@ -64,6 +64,7 @@ namespace Melvolin.DataInput.Client
             finally
             {
                 DeactivateTool();
+                key = Keys.Prior;
             }
 		}
         #region IKeyboardListener 成员

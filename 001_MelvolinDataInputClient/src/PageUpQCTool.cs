@@ -42,6 +42,7 @@ namespace Melvolin.DataInput.Client
             finally
             {
                 DeactivateTool();
+                key = Keys.PageUp;
             }
         }
 

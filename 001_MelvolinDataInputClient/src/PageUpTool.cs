@@ -56,6 +56,7 @@ namespace Melvolin.DataInput.Client
             finally
             {
                 DeactivateTool();
+                key = Keys.Prior;
             }
         }
 

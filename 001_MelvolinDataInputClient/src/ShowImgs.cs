@@ -637,6 +637,8 @@ namespace Melvolin.DataInput.Client
 
 
 			m_curShowId = id;
+			// 页按图像的 ID(数据文件中的位置)比较，id 是图像列表中的位置
+			int imgId = id >= 0 && id < m_imgs.Count ? m_imgs[id].ID : id;
 
 
 
@@ -650,7 +652,7 @@ namespace Melvolin.DataInput.Client
 
 			}
 
-			else if (m_curPage == null || mustReset || m_curPage.InPage(id) != 0)
+			else if (m_curPage == null || mustReset || m_curPage.InPage(imgId) != 0)
 
 			{
 
@@ -658,7 +660,7 @@ namespace Melvolin.DataInput.Client
 
 				{
 
-					if (m_Pages[i].InPage(id) == 0)
+					if (m_Pages[i].InPage(imgId) == 0)
 
 					{
 
@@ -666,7 +668,7 @@ namespace Melvolin.DataInput.Client
 
 						m_curPage.CreatePage(scMain.Panel2, false, m_pbAnsImg);
 
-						m_curPage.ShowMainImg(id);
+						m_curPage.ShowMainImg(imgId);
 
 
 
@@ -692,7 +694,7 @@ namespace Melvolin.DataInput.Client
 
 			{
 
-				m_curPage.ShowMainImg(id);
+				m_curPage.ShowMainImg(imgId);
 
 			}
 
