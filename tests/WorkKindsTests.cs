@@ -615,4 +615,20 @@ public class WorkKindsTests
             Assert.Equal(1, di.Model.CurrentDataIndex);
         });
     }
+
+    // A Dynamic page takes its items from the layout file's form (EW_LAYOUT_FILE, EW_FORM_ID).
+    [Fact]
+    public void Dynamic_ItemsFromLayoutFile()
+    {
+        File.Copy(Sample("dynamic.data"), m_Data);
+        Session("E1", "E", "", di =>
+        {
+            Assert.Equal(new[] { "KanaItem", "NumberItem" }, My.CurrentInputView.ItemViews.Select(v => v.GetType().Name));
+            foreach (char ch in "ヤマダ") Key(Keys.ProcessKey, ch);
+            Enter();
+            Type("1234");
+            Commit(Keys.Return);
+        }, Constants.EW_LAYOUT_FILE + "=" + Sample("dynamic.fl"), Constants.EW_FORM_ID + "=1");
+        Assert.Equal("\"ヤマダ\"|\"1234\"", Saved("E1", 0));
+    }
 }

@@ -94,7 +94,7 @@ namespace Melvolin.DataInput.Client
             My.ValidKey = 0;
         }
 
-        private string GetEWInfo(string key)
+        public string GetEWInfo(string key)
         {
             if (m_EWInfos != null && m_EWInfos.ContainsKey(key))
             {

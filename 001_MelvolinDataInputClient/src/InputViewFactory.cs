@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MELVOLIN.ZenvoTec.Utils;
 
 namespace Melvolin.DataInput.Client
 {
@@ -84,11 +85,40 @@ namespace Melvolin.DataInput.Client
                 case "Dynamic":
                 default:
                     inpView = new DynamicInputView();
+                    SetLayout((DynamicInputView)inpView);
                     break;
             }
             inpView.IsUsing = true;
             m_Views[key].Add(inpView);
             return inpView;
+        }
+
+        /// <summary>
+        /// レイアウトファイル（EW_LAYOUT_FILE）のフォーム（EW_FORM_ID）から項目を作成する。設定がなければ項目なしのまま
+        /// </summary>
+        private static void SetLayout(DynamicInputView view)
+        {
+            FormLayout layout = new FormLayout();
+            if (layout.loadFormLayoutFile(My.MainForm.GetEWInfo(Constants.EW_LAYOUT_FILE)) != 0)
+            {
+                return;
+            }
+            for (int f = 0; f < layout.getFormCount(); f++)
+            {
+                if (layout.getFormName(f) != My.MainForm.GetEWInfo(Constants.EW_FORM_ID))
+                {
+                    continue;
+                }
+                List<InputInfo> infos = new List<InputInfo>();
+                for (int i = 0; i < layout.getItemCount(f); i++)
+                {
+                    InputInfo info = new InputInfo(layout.getItemX(f, i), layout.getItemY(f, i), layout.getItemWidth(f, i), layout.getItemTi(f, i), layout.getItemType(f, i));
+                    info.Properties = layout.getProperties(f, i);
+                    infos.Add(info);
+                }
+                view.SetLayoutInfo(new LayoutInfo(f, infos));
+                return;
+            }
         }
     }
 }
