@@ -631,4 +631,41 @@ public class WorkKindsTests
         }, Constants.EW_LAYOUT_FILE + "=" + Sample("dynamic.fl"), Constants.EW_FORM_ID + "=1");
         Assert.Equal("\"ヤマダ\"|\"1234\"", Saved("E1", 0));
     }
+
+    // A WAV entry: its page shows the player in the image area, the next page the picture again.
+    [Fact]
+    public void Wav_PageShowsPlayer()
+    {
+        File.Copy(Sample("wav.data"), m_Data);
+        Session("E1", "E", "", di =>
+        {
+            Assert.Single(All(di).OfType<WavPlay>());
+            Type("1234");
+            Assert.Empty(All(di).OfType<WavPlay>());
+            Assert.Contains(di.picImage, All(di));
+            m_Answers.Enqueue(DialogResult.Yes);
+            Type("5678");
+        });
+        Assert.Equal("1234", Saved("E1", 0));
+    }
+
+    // LPD: one detail entry, registered once, serves every page.
+    [Fact]
+    public void LPD_OneDetailEntryForEveryPage()
+    {
+        File.Copy(Sample("sample.data"), m_Data);
+        Session("E1", "E", "", di =>
+        {
+            Melvolin.DataInput.Client.LPViews.LPDetailEntry entry = Assert.IsType<Melvolin.DataInput.Client.LPViews.LPDetailEntry>(My.CurrentInputView);
+            Type("AB");
+            entry.NextPage();
+            Assert.Equal(1, di.Model.CurrentDataIndex);
+            Assert.Same(entry, My.CurrentInputView);
+            Assert.Equal("", Item().Text);
+            Assert.Empty(m_Boxes);
+            Type("CD");
+            Commit(Keys.F7);
+        }, Constants.EW_LAYOUT_TYPE + "=LPD");
+        Assert.Equal("AB", Saved("E1", 0).Split('|')[0].Trim('"'));
+    }
 }

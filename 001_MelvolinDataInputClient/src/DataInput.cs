@@ -303,7 +303,29 @@ namespace Melvolin.DataInput.Client
                 return;
             }
             ImageInfo imgInfo = CurImgInfo;
-            if (CurPageImgCnt > 1)
+            // 声音的页之后，图像区回到图像
+            if (!imgInfo.IsWav && !scMain.Panel1.Controls.Contains(picImage))
+            {
+                scMain.Panel1.Controls.Clear();
+                scMain.Panel1.Controls.Add(picImage);
+            }
+            if (LayoutType == "LPD")
+            {
+                // LP 明细：模型的所有图像共用一个明细录入画面，由 CreateLPDPage 登录到控制器
+                if (m_InputPage.GetInpView(imgInfo) == null)
+                {
+                    LPViews.LPDetailEntry entry = new LPViews.LPDetailEntry();
+                    pnlInput.Controls.Clear();
+                    pnlInput.Controls.Add(entry);
+                    m_InputPage.CreateLPDPage(entry, imgInfo);
+                }
+            }
+            else if (imgInfo.IsWav)
+            {
+                // 声音：图像区为播放器(WavPlay)
+                m_InputPage.CreateWavPage(scMain.Panel1, pnlInput, imgInfo);
+            }
+            else if (CurPageImgCnt > 1)
             {
                 // 同一页的多个图像共用一个画面
                 if (isResize || m_InputPage.GetInpView(imgInfo) == null)
@@ -323,14 +345,21 @@ namespace Melvolin.DataInput.Client
             {
                 return;
             }
-            if (My.CurrentInputView != null)
+            IInputView view = m_InputPage.GetInpView(imgInfo);
+            if (view != My.CurrentInputView)
             {
-                Controller.RemoveObserver(My.CurrentInputView);
-                My.CurrentInputView.OnKeyDownEvent -= new KeyEventHandler(InputView_OnKeyDownEvent);
+                if (My.CurrentInputView != null)
+                {
+                    Controller.RemoveObserver(My.CurrentInputView);
+                    My.CurrentInputView.OnKeyDownEvent -= new KeyEventHandler(InputView_OnKeyDownEvent);
+                }
+                My.CurrentInputView = view;
+                if (LayoutType != "LPD")
+                {
+                    Controller.AddObserver(view);
+                }
+                view.OnKeyDownEvent += new KeyEventHandler(InputView_OnKeyDownEvent);
             }
-            My.CurrentInputView = m_InputPage.GetInpView(imgInfo);
-            Controller.AddObserver(My.CurrentInputView);
-            My.CurrentInputView.OnKeyDownEvent += new KeyEventHandler(InputView_OnKeyDownEvent);
             My.CurrentInputView.Text = Model.DataInfos[Model.CurrentDataIndex].Data;
             FocusInput();
             My.RunTime.StartPage();
