@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -74,5 +76,100 @@ public class FullScanTests
             My.EnableImgCtrl = false;
             My.ProjectID = 0;
         }
+    }
+
+    static string Sample(string name)
+    {
+        string dir = AppDomain.CurrentDomain.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "samples"))) dir = Path.GetDirectoryName(dir);
+        return Path.Combine(dir, "samples", "001", name);
+    }
+
+    // A session as Program.Main starts it, with these settings; message boxes are answered Yes.
+    static void Session(string sample, NameValueCollection settings, Action<DataInput> body)
+    {
+        string data = Path.Combine(Path.GetTempPath(), "hp" + Guid.NewGuid().ToString("N") + ".data");
+        File.Copy(Sample(sample), data);
+        settings.Add("InfoDBConnStr", ConfigurationManager.AppSettings["InfoDBConnStr"]);
+        try
+        {
+            DataInputTests.OnUi(delegate
+            {
+                Timer timer = new Timer();
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                        f.DialogResult = DialogResult.Yes;
+                };
+                timer.Start();
+                DataInput di = (DataInput)typeof(DataInput).Assembly.GetType("Melvolin.DataInput.Client.Program").GetMethod("Start")
+                    .Invoke(null, new object[] { new[] { data, Sample("sample.imgs"), "E1", "E", "", "t1" }, settings });
+                di.FormClosed += delegate { timer.Stop(); };
+                try
+                {
+                    di.Show();
+                    Application.DoEvents();
+                    body(di);
+                }
+                finally
+                {
+                    di.Close();
+                }
+            });
+        }
+        finally
+        {
+            My.EnableImgCtrl = false;
+            My.ProjectID = 0;
+        }
+    }
+
+    // The ProjectID setting turns full-scan mode on: the page shows its batch's scan.
+    [Fact]
+    public void ProjectIDSettingShowsFullScan()
+    {
+        Session("fullscan.data", new NameValueCollection { { "ProjectID", "1" } }, di =>
+        {
+            Assert.True(My.EnableImgCtrl);
+            RawImageForm scan = All(di.picImage).OfType<RawImageForm>().Single();
+            Assert.Equal(new Rectangle(40, 60, 320, 60), scan.CtrlBound);
+        });
+    }
+
+    // Ctrl+K: the host writes the scan and template of the page's batch and file and shows them;
+    // Ctrl+E keeps the scan as a special image under SaveSpecPath.
+    [Fact]
+    public void CtrlKShowsScanAndCtrlESavesIt()
+    {
+        string spec = Path.Combine(Path.GetTempPath(), "spec" + Guid.NewGuid().ToString("N")) + "\\";
+        Session("fullscan.data", new NameValueCollection { { "ProjectID", "1" }, { "SaveSpecPath", spec } }, di =>
+        {
+            Control item = (Control)My.CurrentInputView.ItemViews[0];
+            System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            keyDown.Invoke(item, new object[] { new KeyEventArgs(Keys.K | Keys.Control) });
+            Application.DoEvents();
+            RawImageForm raw = All(di.picImage).OfType<RawImageForm>().Single(f => f.Visible);
+            Assert.Equal(new Rectangle(40, 60, 320, 60), raw.CtrlBound);
+            Assert.Equal(new Size(400, 200), All(raw).OfType<ImageControl>().First().DrawingBoard.Image.Size);
+            keyDown.Invoke(item, new object[] { new KeyEventArgs(Keys.E | Keys.Control) });
+        });
+        Assert.Equal(new Size(400, 200), Image.FromStream(new MemoryStream(File.ReadAllBytes(spec + "1\\1_1\\img.jpg"))).Size);
+    }
+
+    // JpAddr: a zip typed digit by digit lists the addresses of the address table that begin with it.
+    [Fact]
+    public void ZipLookupListsAddresses()
+    {
+        // the Chinese screens show the zip list unasked (the Japanese ones on 郵便番号表を表示)
+        My.Language = LanguageType.Cn;
+        Session("lookup.data", new NameValueCollection(), di =>
+        {
+            Control zip = All(di).Single(c => c.Name == "eZip");
+            foreach (char ch in "10000") zip.Text += ch;
+            AddrListView list = All(di).OfType<AddrListView>().Single();
+            Assert.True(list.Visible);
+            Assert.Equal(new[] { "1000001--東京都千代田区千代田", "1000005--東京都千代田区丸の内" }, All(list).OfType<ListBox>().Single().Items.Cast<string>());
+        });
     }
 }

@@ -47,7 +47,7 @@ namespace Melvolin.DataInput.Client
             this.Height = Screen.AllScreens[0].Bounds.Height-28;
             
             if(imagePath!=""){
-                icImg.DrawingBoard.Image = Image.FromFile(this.ImagePath);
+                icImg.DrawingBoard.Image = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(this.ImagePath)));
                 // Cleared after loading, so a later ShowImgFile does nothing unless ImagePath is
                 // set again.
                 imagePath = "";
@@ -63,7 +63,7 @@ namespace Melvolin.DataInput.Client
         {
             if (imagePath != "")
             {
-                icImg.DrawingBoard.Image = Image.FromFile(this.ImagePath);
+                icImg.DrawingBoard.Image = Image.FromStream(new System.IO.MemoryStream(System.IO.File.ReadAllBytes(this.ImagePath)));
                 imagePath = "";
                 // Width / ZoomFactor is the view width in image pixels. Subtracting half the spare
                 // width centres the field: view 1000 at zoom 2 shows 500, so a field at X 300 and

@@ -102,9 +102,9 @@ namespace Melvolin.DataInput.Client
 
 			frm.Visible = true;
 
-			frm.ShowImgFile();
-
 			scMain.Panel2.Controls.Add(frm);
+
+			frm.ShowImgFile();
 
 		}
 

@@ -33,6 +33,7 @@ CREATE TABLE FORBIDDEB_LOG_INFO (TYPIST_ID nvarchar(20), OP_TYPE nvarchar(1), CL
 CREATE TABLE LASTNAME_INFO (LN_NAME nvarchar(20), LN_KANA nvarchar(40), IS_VALID bit);
 CREATE TABLE FIRSTNAME_INFO (FN_NAME nvarchar(20), FN_KANA nvarchar(40), IS_VALID bit);
 CREATE TABLE CONFIG_INFO (CONFIG_KEY nvarchar(50) PRIMARY KEY, CONFIG nvarchar(4000));
+CREATE TABLE ADDR_INFO (ZIP nvarchar(10), PROVINCE nvarchar(20), CITY nvarchar(40), DISTRICT nvarchar(40), ADDRESS nvarchar(100));
 
 -- image database of project 1
 CREATE TABLE ORGIMG_1 (BATCH_ID int NOT NULL, FILE_ID int NOT NULL, IMG image, ORG_DIR nvarchar(200), ORG_NAME nvarchar(100),
