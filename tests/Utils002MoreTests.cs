@@ -48,7 +48,8 @@ namespace MelvolinZenvoTec.Tests
             return ftp;
         }
 
-        // T7: upload, list, resume download, size, rename and delete against the FTP server
+        // T7: upload, list (also a folder of two files named without its leading /), resume download,
+        // size, rename and delete against the FTP server
         [Fact]
         public void Ftp_UploadListResumeRenameDelete()
         {
@@ -61,8 +62,10 @@ namespace MelvolinZenvoTec.Tests
             Assert.True(ftp.MakeDir(top + "/m/n"));
             string local = Path.Combine(dir, "up"), back = Path.Combine(dir, "back");
             NewFile(Directory.CreateDirectory(local).FullName, "u.bin", 300);
-            Assert.True(ftp.UploadFolder(top + "/f", local));
-            Assert.True(ftp.DownloadFolder(top + "/f", back));
+            NewFile(local, "v.bin", 200);
+            Assert.True(ftp.UploadFolder(top.Substring(1) + "/f", local));
+            Assert.Equal(new[] { "u.bin", "v.bin" }, ftp.Dir(top.Substring(1) + "/f").OrderBy(s => s));
+            Assert.True(ftp.DownloadFolder(top.Substring(1) + "/f", back));
             Assert.Equal(File.ReadAllBytes(Path.Combine(local, "u.bin")), File.ReadAllBytes(Path.Combine(back, "u.bin")));
             Assert.Equal(new[] { "a", "f", "m" }, ftp.Dir(top).OrderBy(s => s));
 

@@ -169,7 +169,8 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             try
             {
                 ftpServer = getIP(ftpServer);
-                serverFolder = serverFolder.Replace("\\", "/");
+                // Taken from the root: CreateDir enters the folder, and the puts name it again.
+                serverFolder = "/" + serverFolder.Replace("\\", "/").TrimStart('/');
                 FTPClient ftpClient = new FTPClient(ftpServer, serverFolder, name, password, Convert.ToInt32(port));
                 bool flag = UploadDataFolder(ftpClient, serverFolder, destFolderName);
                 ftpClient.DisConnect();
@@ -256,7 +257,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             {
                 ftpServer = getIP(ftpServer);
                 ServerFolder = ServerFolder.Replace("\\", "/");
-                FTPClient ftpClient = new FTPClient(ftpServer, ServerFolder, name, password, Convert.ToInt32(port));
+                FTPClient ftpClient = new FTPClient(ftpServer, "", name, password, Convert.ToInt32(port));
                 bool flag = DownloadDataFolder(ftpClient, ServerFolder, destFolderName);
                 ftpClient.DisConnect();
                 return flag;
@@ -495,7 +496,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             string ServerPath)
         {
             ServerPath = ServerPath.Replace("\\", "/");
-            FTPClient ftpClient = new FTPClient(ftpServer, ServerPath, name, password, Convert.ToInt32(port));
+            FTPClient ftpClient = new FTPClient(ftpServer, "", name, password, Convert.ToInt32(port));
             string[] ftpFiles = ftpClient.Dir(ServerPath);
             ftpClient.DisConnect();
             return ftpFiles;
