@@ -18,9 +18,14 @@ public class LauncherTests : IDisposable
 {
     readonly string m_Dir = Environment.CurrentDirectory;
 
+    // Mono posts BackgroundWorker completions to the thread of the first control: make it the OnUi one.
+    public LauncherTests() { DataInputTests.OnUi(delegate { new Control().Dispose(); }); }
+
     public void Dispose()
     {
         Environment.CurrentDirectory = m_Dir;
+        Program.Language = "CN";
+        Program.CheckUpgrade = true;
     }
 
     internal static readonly string Port = Environment.GetEnvironmentVariable("SOAP_PORT") ?? "8081";
@@ -145,6 +150,25 @@ public class LauncherTests : IDisposable
         Assert.Contains("用户名或密码", boxes[1]);
         Assert.Equal(2, boxes.Count);
         Assert.NotEqual("", Program.Token);
+    }
+
+    // L1: the launcher's Main on a Japanese system (OEM code page 932), in a Bin older than the
+    // server (and no updater): the version check's messages in Japanese; with "U" no check, no messages.
+    [Fact]
+    public void MainChoosesJapaneseAndUSkipsTheVersionCheck()
+    {
+        Bin(NewRoot(), 1, Port);
+        List<string> boxes = new List<string>();
+        foreach (string[] args in new[] { new string[0], new[] { "x", "U" } })
+            boxes.AddRange(WithDialogs(delegate
+            {
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("ja-JP");
+                try { typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { args }); }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
+            }));
+        Assert.Equal(new[] { "最新版があります、今更新します。", "更新プログラムが存在しない、更新が失敗。" }, boxes);
+        Assert.False(Program.CheckUpgrade);
     }
 
     [Fact]
