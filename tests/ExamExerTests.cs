@@ -306,7 +306,8 @@ public class ExamExerTests
         Run(() => Program.ShowPlan(proc));
         Assert.Equal(new[] { 2, 0, 5 }, status);
         Assert.Equal("2.0小时", hours);
-        if (DateTime.Now.AddDays(1).Month == DateTime.Now.Month) Assert.Equal("当月累计预约时段1", month);
+        // the booking is for tomorrow and the month shown is this one: on its last day it has no work info
+        Assert.Equal(DateTime.Now.AddDays(1).Month == DateTime.Now.Month ? "当月累计预约时段1" : "当月累计预约时段XX", month);
         Assert.Equal(new[] { "预约成功！", "请写明取消预约的原因！", "预约已经取消！" }, m_Boxes.Where(b => !b.Contains("没有作业信息")));
     }
 

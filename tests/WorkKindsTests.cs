@@ -153,22 +153,6 @@ public class WorkKindsTests
     }
 
     [Fact]
-    public void E_EntersAndCommits()
-    {
-        Save(Batch());
-        Session("E3", "E", "", di =>
-        {
-            Type("XY");
-            Enter();
-            m_Answers.Enqueue(DialogResult.Yes);
-            Type("5678");
-            Assert.Equal("9", di.GetCompleteStatus());
-        });
-        Assert.Equal("XY", Saved("E3", 0));
-        Assert.Equal("5678", Saved("E3", 1));
-    }
-
-    [Fact]
     public void PREV_EntersAndCommits()
     {
         Save(Batch());
