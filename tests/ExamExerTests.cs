@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -242,6 +243,25 @@ public class ExamExerTests
         Assert.StartsWith("错误数1", result);
         Assert.Contains("录入速度", result);
         Assert.Equal(1, proc.ExerList[0].ErrCnt);
+    }
+
+    // X4: with a help file (the example's second argument) the help button downloads it through the
+    // proxy (http_proxy in a run; here the help web stand-in, HELP_PORT or 8083) into the help folder.
+    [Fact]
+    public void HelpFileDownloadedIntoTheHelpFolder()
+    {
+        Program.HelpFile = "ExamHelp.pdf";
+        EEProc proc = Program.NewEEProc(null, "");
+        Program.HelpFile = "";
+        string file = Path.Combine(Application.StartupPath, "..", "temp", "RunEntry", "Forms", "ExamHelp.pdf");
+        File.Delete(file);
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + (Environment.GetEnvironmentVariable("HELP_PORT") ?? "8083"));
+        MainFrm frm = null;
+        When(() => File.Exists(file) && frm.Controls.Find("btnHelp", true)[0].Enabled, () => frm.Close());
+        try { Run(() => (frm = Main(proc, 0, "btnHelp")).ShowDialog()); }
+        finally { WebRequest.DefaultWebProxy = proxy; }
+        Assert.StartsWith("%PDF", File.ReadAllText(file));
     }
 
     static EEProc s_Plan;

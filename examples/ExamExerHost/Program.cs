@@ -1,5 +1,5 @@
 // 004 ExamExer 的宿主示例：用 Loginfrm 登录，把样本文件夹（参数，默认 samples/004）中的测试、练习、认证和
-// 自检批次交给 004 的画面。
+// 自检批次交给 004 的画面。第2个参数为帮助文件名时，帮助按钮下载并打开该帮助文件（否则显示演示图）。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +13,7 @@ namespace ExamExerHost
     {
         public static string SampleDir = Path.Combine("samples", "004");
         public static string WorkDir = Path.Combine(Path.GetTempPath(), "ExamExerHost");
+        public static string HelpFile = "";
         static List<int> m_PassedCerts = new List<int>();
 
         [STAThread]
@@ -21,6 +22,10 @@ namespace ExamExerHost
             if (args.Length > 0)
             {
                 SampleDir = args[0];
+            }
+            if (args.Length > 1)
+            {
+                HelpFile = args[1];
             }
             Loginfrm login = new Loginfrm();
             login.ConfigFilePath = Path.Combine(Application.StartupPath, "ServerConfig.ini");
@@ -58,8 +63,9 @@ namespace ExamExerHost
             proc.Token = token;
             proc.AddCertTest(NewTest(1, "数字录入测试", true));
             proc.AddCertTest(NewTest(2, "数字录入练习", false));
-            // 帮助：第1组的演示图
-            proc.GroupID = 1;
+            // 帮助：第1组的演示图，指定了帮助文件时为帮助文件
+            proc.GroupID = HelpFile == "" ? 1 : 0;
+            proc.HelpFile = HelpFile;
             EEProc.HelpImgDic[1] = new List<byte[]>(ReadImgs(Path.Combine(SampleDir, "exam.imgs")).Values);
             proc.DoPrepData += PrepData;
             proc.DoExamPass += delegate (bool ispass) { Console.WriteLine("结业考试" + (ispass ? "通过" : "未通过")); };
