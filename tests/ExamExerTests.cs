@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -244,6 +245,25 @@ public class ExamExerTests
         Assert.Equal(1, proc.ExerList[0].ErrCnt);
     }
 
+    // X4: with a help file (the example's second argument) the help button downloads it through the
+    // proxy (http_proxy in a run; here the help web stand-in, HELP_PORT or 8083) into the help folder.
+    [Fact]
+    public void HelpFileDownloadedIntoTheHelpFolder()
+    {
+        Program.HelpFile = "ExamHelp.pdf";
+        EEProc proc = Program.NewEEProc(null, "");
+        Program.HelpFile = "";
+        string file = Path.Combine(Application.StartupPath, "..", "temp", "RunEntry", "Forms", "ExamHelp.pdf");
+        File.Delete(file);
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + (Environment.GetEnvironmentVariable("HELP_PORT") ?? "8083"));
+        MainFrm frm = null;
+        When(() => File.Exists(file) && frm.Controls.Find("btnHelp", true)[0].Enabled, () => frm.Close());
+        try { Run(() => (frm = Main(proc, 0, "btnHelp")).ShowDialog()); }
+        finally { WebRequest.DefaultWebProxy = proxy; }
+        Assert.StartsWith("%PDF", File.ReadAllText(file));
+    }
+
     static EEProc s_Plan;
 
     // The example's EEProc on the stand-in, logged in as li02.
@@ -306,7 +326,8 @@ public class ExamExerTests
         Run(() => Program.ShowPlan(proc));
         Assert.Equal(new[] { 2, 0, 5 }, status);
         Assert.Equal("2.0小时", hours);
-        if (DateTime.Now.AddDays(1).Month == DateTime.Now.Month) Assert.Equal("当月累计预约时段1", month);
+        // the booking is for tomorrow and the month shown is this one: on its last day it has no work info
+        Assert.Equal(DateTime.Now.AddDays(1).Month == DateTime.Now.Month ? "当月累计预约时段1" : "当月累计预约时段XX", month);
         Assert.Equal(new[] { "预约成功！", "请写明取消预约的原因！", "预约已经取消！" }, m_Boxes.Where(b => !b.Contains("没有作业信息")));
     }
 
