@@ -13,7 +13,7 @@ namespace MelvolinZenvoTec.Tests
     // SQLSERVER_PORT (default 14330), with its sample data.
     public class SqlServerTests
     {
-        static string ConnStr(string db)
+        internal static string ConnStr(string db)
         {
             string port = Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "14330";
             return "Data Source=127.0.0.1," + port + ";Initial Catalog=" + db + ";User ID=sa;Password=standin";
