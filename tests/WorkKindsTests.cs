@@ -633,7 +633,8 @@ public class WorkKindsTests
         Assert.Equal("1234", Saved("E1", 0));
     }
 
-    // LPD: one detail entry, registered once, serves every page.
+    // LPD: one detail entry, registered once, serves every page; a row it takes back from an
+    // earlier page (行追加, paging back) starts empty and shows whole.
     [Fact]
     public void LPD_OneDetailEntryForEveryPage()
     {
@@ -641,15 +642,26 @@ public class WorkKindsTests
         Session("E1", "E", "", di =>
         {
             Melvolin.DataInput.Client.LPViews.LPDetailEntry entry = Assert.IsType<Melvolin.DataInput.Client.LPViews.LPDetailEntry>(My.CurrentInputView);
+            Button addLine = All(entry).OfType<Button>().Single(b => b.Text == "行追加");
             Type("AB");
+            addLine.PerformClick();
+            entry.ItemViews[2].ItemText = "SATO";
             entry.NextPage();
             Assert.Equal(1, di.Model.CurrentDataIndex);
             Assert.Same(entry, My.CurrentInputView);
             Assert.Equal("", Item().Text);
             Assert.Empty(m_Boxes);
+            ShiftKey(Keys.PageUp);
+            Assert.Equal(new[] { "AB", "", "SATO", "" }, entry.ItemViews.Select(v => v.ItemText));
+            Assert.True(((Control)entry.ItemViews[3]).Bottom <= entry.Height);
+            ShiftKey(Keys.PageDown);
             Type("CD");
+            addLine.PerformClick();
+            Assert.Equal(new[] { "CD", "", "", "" }, entry.ItemViews.Select(v => v.ItemText));
+            Assert.True(((Control)entry.ItemViews[3]).Bottom <= entry.Height);
             Commit(Keys.F7);
         }, Constants.EW_LAYOUT_TYPE + "=LPD");
         Assert.Equal("AB", Saved("E1", 0).Split('|')[0].Trim('"'));
+        Assert.DoesNotContain("SATO", Saved("E1", 1));
     }
 }

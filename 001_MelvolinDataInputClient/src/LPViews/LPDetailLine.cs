@@ -94,8 +94,15 @@ namespace Melvolin.DataInput.Client.LPViews
         /// </summary>
         public void UseItems()
         {
+            // As the constructor does: the host view grows so the row fits, and the row starts
+            // empty (its items still hold the text of the page that used them before).
+            if (this.Y + Height > m_View.Height)
+            {
+                m_View.Height = Y + Height + 10;
+            }
             foreach (IItemView item in m_Items)
             {
+                item.ItemText = "";
                 m_View.Controls.Add(item as Control);
             }
         }
