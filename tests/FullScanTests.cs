@@ -99,21 +99,42 @@ public class FullScanTests
     }
 
     // Ctrl+K: the host writes the scan and template of the page's batch and file and shows them;
-    // Ctrl+E keeps the scan as a special image under SaveSpecPath.
+    // Ctrl+E keeps the scan as a special image under SaveSpecPath; Ctrl+K again brings the page's
+    // view back (全图模式 and 切分图模式).
     [Fact]
     public void CtrlKShowsScanAndCtrlESavesIt()
     {
         string spec = Path.Combine(Path.GetTempPath(), "spec" + Guid.NewGuid().ToString("N")) + "\\";
+        string written = Application.StartupPath + "\\..\\temp\\RawImg\\1\\1\\1\\1";
+        File.Delete(written);
         Session("fullscan.data", new NameValueCollection { { "ProjectID", "1" }, { "SaveSpecPath", spec } }, di =>
         {
             Control item = (Control)My.CurrentInputView.ItemViews[0];
             System.Reflection.MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            keyDown.Invoke(item, new object[] { new KeyEventArgs(Keys.K | Keys.Control) });
-            Application.DoEvents();
+            Action ctrlK = delegate
+            {
+                keyDown.Invoke(item, new object[] { new KeyEventArgs(Keys.K | Keys.Control) });
+                Application.DoEvents();
+            };
+            RawImageForm page = All(di.picImage).OfType<RawImageForm>().Single();
+            ctrlK();
             RawImageForm raw = All(di.picImage).OfType<RawImageForm>().Single(f => f.Visible);
+            Assert.NotSame(page, raw);
+            Assert.True(File.Exists(written));
             Assert.Equal(new Rectangle(40, 60, 320, 60), raw.CtrlBound);
             Assert.Equal(new Size(400, 200), All(raw).OfType<ImageControl>().First().DrawingBoard.Image.Size);
             keyDown.Invoke(item, new object[] { new KeyEventArgs(Keys.E | Keys.Control) });
+            ctrlK();
+            Assert.Same(page, All(di.picImage).OfType<RawImageForm>().Single());
+            Assert.Equal(new Size(400, 200), All(page).OfType<ImageControl>().First().DrawingBoard.Image.Size);
+            Assert.Equal(new Rectangle(40, 60, 320, 60), page.CtrlBound);
+
+            // 切分图模式: the snippet view (the sample has no snippets)
+            All(di.picImage).OfType<ComboBox>().Single().SelectedIndex = 0;
+            ImageControl snippets = All(di.picImage).OfType<ImageControl>().Single();
+            ctrlK();
+            ctrlK();
+            Assert.Same(snippets, All(di.picImage).OfType<ImageControl>().Single());
         });
         Assert.Equal(new Size(400, 200), Image.FromStream(new MemoryStream(File.ReadAllBytes(spec + "1\\1_1\\img.jpg"))).Size);
     }

@@ -114,8 +114,6 @@ namespace Melvolin.DataInput.Client
 
 		{
 
-			ShowingRawImg = false;
-
 			scMain.Panel2.Controls.Clear();
 
 			if (m_curPage != null)
@@ -126,7 +124,10 @@ namespace Melvolin.DataInput.Client
 
 			}
 
+			// 切分图模式 (ShowMode1) puts its view back only while the raw image still counts as shown.
 			ShowImg(m_curShowId, false);
+
+			ShowingRawImg = false;
 
 		}
 
@@ -263,6 +264,10 @@ namespace Melvolin.DataInput.Client
 			{
 
 				scMain.Panel2.Controls.Clear();
+
+				// Added again, the view loads MyImage (under Mono): the buffered scan, which ShowRawImg
+				// keeps showing while the page's batch and file are unchanged.
+				m_Mode2View.MyImage = m_ImgBuf.CurImg;
 
 				scMain.Panel2.Controls.Add(m_Mode2View);
 
