@@ -139,7 +139,8 @@ public class FullScanTests
         Assert.Equal(new Size(400, 200), Image.FromStream(new MemoryStream(File.ReadAllBytes(spec + "1\\1_1\\img.jpg"))).Size);
     }
 
-    // JpAddr: a zip typed digit by digit lists the addresses of the address table that begin with it.
+    // JpAddr: a zip typed digit by digit lists the addresses of the address table that begin with
+    // it, from the first lookup on.
     [Fact]
     public void ZipLookupListsAddresses()
     {
@@ -148,9 +149,11 @@ public class FullScanTests
         Session("lookup.data", new NameValueCollection(), di =>
         {
             Control zip = All(di).Single(c => c.Name == "eZip");
-            foreach (char ch in "10000") zip.Text += ch;
+            foreach (char ch in "1000") zip.Text += ch;
+            // the first lookup (4 digits) shows its rows
             AddrListView list = All(di).OfType<AddrListView>().Single();
             Assert.True(list.Visible);
+            zip.Text += "0";
             Assert.Equal(new[] { "1000001--東京都千代田区千代田", "1000005--東京都千代田区丸の内" }, All(list).OfType<ListBox>().Single().Items.Cast<string>());
         });
     }

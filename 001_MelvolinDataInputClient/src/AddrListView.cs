@@ -24,8 +24,9 @@ namespace Melvolin.DataInput.Client
 
         private void AddrListView_Load(object sender, EventArgs e)
         {
-            // The list starts hidden and is shown only by SetWords.
-            this.Hide();
+            // The list starts hidden and is shown only by SetWords (Load first runs inside the
+            // SetWords that shows a list created hidden, with m_Input already set).
+            if (m_Input == null) this.Hide();
             // The prompt is replaced only for Japanese; otherwise the text set in
             // InitializeComponent stays.
             if (My.Language == LanguageType.Jp)
