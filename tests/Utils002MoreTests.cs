@@ -235,9 +235,12 @@ namespace MelvolinZenvoTec.Tests
         public void UserDic_AddWordOnceAndInOrder()
         {
             UserDic dic = new UserDic();
-            Assert.True(dic.AddWord("北京市"));
-            Assert.False(dic.AddWord("北京市"));
-            Assert.Equal(new[] { "北京市" }, dic.FindWords("北京").Select(w => w.Word));
+            foreach (string w in new[] { "app", "apple", "apply" })
+            {
+                Assert.True(dic.AddWord(w));
+            }
+            Assert.False(dic.AddWord("app"));
+            Assert.Equal(new[] { "app", "apple", "apply" }, dic.FindWords("app").Select(w => w.Word).OrderBy(w => w));
 
             dic = new UserDic();
             foreach (string w in new[] { "apple", "apply", "application", "app" })
