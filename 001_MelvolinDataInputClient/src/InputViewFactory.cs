@@ -27,7 +27,7 @@ namespace Melvolin.DataInput.Client
         }
 
         /// <summary>
-        /// CtrlDef の入力画面を返す（不明な CtrlDef は項目のない画面）
+        /// CtrlDef の入力画面を返す（不明な CtrlDef は Dynamic の画面。項目は SetLayout による）
         /// </summary>
         public static IInputView CreateInputView(string ctrlDef, string fmtView)
         {

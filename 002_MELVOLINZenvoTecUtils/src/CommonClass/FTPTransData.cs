@@ -188,8 +188,8 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             DirectoryInfo di = new DirectoryInfo(destFolderName);
             DirectoryInfo[] directory = di.GetDirectories();
             FileInfo[] file = di.GetFiles();
-            // Subfolders are uploaded first, depth-first. The current folder is then created or
-            // entered, so the relative puts below land in it.
+            // Subfolders are uploaded first, depth-first. The current folder is then created if
+            // missing, and each file is put by its full server path.
             foreach (DirectoryInfo d in directory)
             {   
                 if (!UploadDataFolder(ftpClient, serverFolder + "/" + d.Name, destFolderName + "\\" + d.Name))
