@@ -265,11 +265,11 @@ namespace Melvolin.DataInput.Client
 
 				scMain.Panel2.Controls.Clear();
 
-				// Added again, the view loads MyImage (under Mono): the buffered scan, which ShowRawImg
-				// keeps showing while the page's batch and file are unchanged.
-				m_Mode2View.MyImage = m_ImgBuf.CurImg;
-
 				scMain.Panel2.Controls.Add(m_Mode2View);
+
+				// Added again, the view loads MyImage (null) under Mono; ShowRawImg only moves the
+				// frame while the page's batch and file are unchanged, so the buffered scan goes back.
+				m_Mode2View.ShowImage(m_ImgBuf.CurImg, Rectangle.Empty);
 
 			}
 
