@@ -135,6 +135,12 @@ public class FullScanTests
             ctrlK();
             ctrlK();
             Assert.Same(snippets, All(di.picImage).OfType<ImageControl>().Single());
+
+            // back to 全图模式: the page's scan and region again
+            All(di.picImage).OfType<ComboBox>().Single().SelectedIndex = 1;
+            Assert.Same(page, All(di.picImage).OfType<RawImageForm>().Single());
+            Assert.Equal(new Size(400, 200), All(page).OfType<ImageControl>().First().DrawingBoard.Image.Size);
+            Assert.Equal(new Rectangle(40, 60, 320, 60), page.CtrlBound);
         });
         Assert.Equal(new Size(400, 200), Image.FromStream(new MemoryStream(File.ReadAllBytes(spec + "1\\1_1\\img.jpg"))).Size);
     }

@@ -869,6 +869,9 @@ namespace Melvolin.DataInput.Client
 
 				scMain.Panel2.Controls.Add(m_Mode2View);
 
+				// As in ShowMode2: the view added again loads MyImage (null) under Mono.
+				m_Mode2View.ShowImage(m_ImgBuf.CurImg, Rectangle.Empty);
+
 			}
 
 
