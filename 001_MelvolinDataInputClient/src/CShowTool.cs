@@ -107,7 +107,7 @@ namespace Melvolin.DataInput.Client
 
                     // Converts the view index to a data index by counting the line marks up to it.
                     markCnt = 0;
-                    for (int i = 0; i <= currentIndex; i++)
+                    for (int i = 0; i <= currentIndex + markCnt; i++)
                     {
                         if (IsLineMark(datas[i]))
                         {
