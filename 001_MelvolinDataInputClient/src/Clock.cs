@@ -107,6 +107,7 @@ namespace Melvolin.DataInput.Client
 
             //--initial size
             GaugeControl_Resize(this, null);
+            Resize += GaugeControl_Resize;
 
             //--initial needle points
             calculateNeedlePoints();
