@@ -53,7 +53,7 @@ namespace Melvolin.DataInput.Client
                 // Control replaces the stored standard value for this item with the typed text.
                 // Any longer tail of the old value stays, so the typed text becomes the new
                 // reference.
-                if (e.KeyCode == Keys.Control)
+                if (e.KeyCode == Keys.ControlKey)
                 {
                     // 用于验证的数据是未对齐的数据，
                     //应该将其中空白部分替换成空格
