@@ -69,7 +69,7 @@ namespace Melvolin.DataInput.Client
                         ItemsStrUtil.CompareString(splitStr, tempDataInfo.Data, ref diffChar);
 
                         // Characters equal to the AutoValue text are not counted. Example: 10
-                        // typed characters with 3 differing give 7.
+                        // typed characters with 3 differing give 3.
                         iCount += splitStr.Length - diffChar.Replace("★", "").Length;
                     }
                 }
