@@ -58,8 +58,6 @@ namespace Melvolin.DataInput.Client
                         }
                     }
 
-                    QC1Count = QC1Count + qcms.Length;
-
                     // Items are compared only when the image has at least three keyed entries.
                     if (imageInfo.DataInfos.Count >= 3)
                     {
@@ -103,7 +101,10 @@ namespace Melvolin.DataInput.Client
                                         {
                                             QC1DiffCount += ItemsStrUtil.GetDiffChars(orglist[i], lastDataList[i]);
                                             QC2DiffCount += ItemsStrUtil.GetDiffChars(orglist[i], thridDataList[i]);
-                                            QC1AllCount += ItemsStrUtil.GetDiffChars(orglist[i], fouthDataList[i]);
+                                            if (fouthDataList.Count > i)
+                                            {
+                                                QC1AllCount += ItemsStrUtil.GetDiffChars(orglist[i], fouthDataList[i]);
+                                            }
                                         }
 
                                     }
