@@ -82,7 +82,7 @@ namespace Melvolin.DataInput.Client
                             if (tmp_str != div02List[j])
                             {
                                 VDiffCount++;
-                                logstr.AppendLine(imageInfo.FileName + "第" + j + "项付签不一致" + div1List[j]);
+                                logstr.AppendLine(imageInfo.FileName + "第" + j + "项付签不一致" + div02List[j]);
                             }
                         }
 
@@ -93,7 +93,7 @@ namespace Melvolin.DataInput.Client
                             if (div2List[j] != "")
                             {
                                 VDiffCount++;
-                                logstr.AppendLine(imageInfo.FileName + "第" + j + "项付签不一致" + div1List[j]);
+                                logstr.AppendLine(imageInfo.FileName + "第" + j + "项付签不一致" + div2List[j]);
                             }
                         }
                     }
