@@ -86,7 +86,7 @@ namespace Melvolin.DataInput.Client
                 // Counts the line marks up to the current view, so that curIndex + Count points
                 // back to the matching data item. When the first entry is shorter, values are
                 // taken from the second.
-                for (int i = 0; i <= curIndex; i++)
+                for (int i = 0; i <= curIndex + Count; i++)
                 {
                     if (i >= lstV1.Count)
                     {
