@@ -166,7 +166,7 @@ namespace Melvolin.DataInput.Client
 				}
 				else 
 				{
-					// An unknown CtrlDef leaves item as the previous control or null.
+					// An unknown CtrlDef is skipped.
 					switch (info.CtrlDef.Trim())
 					{
 						case "Kana":
@@ -184,6 +184,8 @@ namespace Melvolin.DataInput.Client
 						case "English":
 							item = new EnglishItem();
 							break;
+						default:
+							continue;
                     }
 					con = item as Control;
 					con.Width = info.Width;
