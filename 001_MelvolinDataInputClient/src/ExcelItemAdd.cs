@@ -315,8 +315,8 @@ namespace Melvolin.DataInput.Client
 
             // Cells are read back before ExcelExit releases the sheet; after that the sheet cannot
             // be reached.
-            m_IfSuccess = ExcelData(false);
-            ExcelExit();
+            m_IfSuccess = oSheet != null && ExcelData(false);
+            if (oSheet != null) ExcelExit();
         }
 
 
@@ -408,7 +408,7 @@ namespace Melvolin.DataInput.Client
 
             m_LstRange.Clear();
 
-            string[] tmpStrs = m_DataRange.Split(new string[] { ")(", "  ）（" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] tmpStrs = m_DataRange.Split(new string[] { ")(", "）（" }, StringSplitOptions.RemoveEmptyEntries);
             if (tmpStrs.Length < 1) return false;
 
 
