@@ -441,6 +441,8 @@ namespace Melvolin.DataInput.Client.FmtView
                     m_Board.Controls.Remove(aCell.MyEntry);
                 }
             }
+            m_RowDic.Clear();
+            m_ColDic.Clear();
             base.Clear();
         }
 
