@@ -477,6 +477,7 @@ namespace Melvolin.DataInput.Client.FmtView
             {
                 m_Board.Controls.Remove(tb);
             }
+            m_ItemDic.Clear();
             base.Clear();
         }
         /// <summary>
@@ -789,13 +790,13 @@ namespace Melvolin.DataInput.Client.FmtView
 
        
         /// <summary>
-        /// A "$L&lt;n&gt;" header is read only when more than one entry is present. Missing rows
-        /// are created so that n rows exist, but rows are never removed, so a smaller n leaves the
-        /// extra rows to be blanked by the base call.
+        /// A "$L&lt;n&gt;" header is read when more than one entry is present, or when the only
+        /// entry is such a header. Missing rows are created so that n rows exist, but rows are
+        /// never removed, so a smaller n leaves the extra rows to be blanked by the base call.
         /// </summary>
         public override bool SetText(List<string> infos)
         {
-            if (infos.Count > 1)
+            if (infos.Count > 1 || (infos.Count == 1 && infos[0].StartsWith("$L")))
             {
                 if (!infos[0].StartsWith("$L"))
                 {
@@ -840,6 +841,7 @@ namespace Melvolin.DataInput.Client.FmtView
             {
                 RowCnt = rCnt;
             }
+            int headIdx = infos.Count;
             infos.Add("$L" + RowCnt);
             for (int i = 0; i < m_Items.Count; i++)
             {
@@ -865,7 +867,7 @@ namespace Melvolin.DataInput.Client.FmtView
                     break;
                 }
                 RowCnt--;
-                infos[0] = "$L" + RowCnt;
+                infos[headIdx] = "$L" + RowCnt;
                 for (int i = 0; i < cnt; i++)
                 {
                     infos.RemoveAt(infos.Count - 1);
