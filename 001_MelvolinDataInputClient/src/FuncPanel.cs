@@ -222,7 +222,10 @@ namespace Melvolin.DataInput.Client
             if (msgs.Count == 3)
             {
                 if (msgs[0] != msgs[2])
+                {
                     rtbMsg.Select(0, msgs[0].Length);
+                    rtbMsg.SelectionColor = Color.Blue;
+                }
                 // msgs[0].Length + 1 skips the "\n" separator. For "AB", "AC", "AB" the second
                 // line starts at 3 and has length 2.
                 if (msgs[1] != msgs[2])
