@@ -470,15 +470,16 @@ namespace Melvolin.DataInput.Client {
                         #region
                         // With nothing copied, the previous record is used. On the first record
                         // the string stays empty.
-                        if (mPasteStr == "") {
+                        string pasteStr = mPasteStr;
+                        if (pasteStr == "") {
                             int iPre = Controller.Model.CurrentDataIndex - 1;
                             if (iPre >= 0) {
-                                mPasteStr =
+                                pasteStr =
                                     Controller.Model.DataInfos[iPre].Data;
                             }
                         } 
                         // 只拷贝单项。
-                        List<string> pasteItems = ItemsStrUtil.divStr(mPasteStr);
+                        List<string> pasteItems = ItemsStrUtil.divStr(pasteStr);
                         // A copied record with the same number of items fills only the matching
                         // item. Otherwise its first item is used.
                         if (pasteItems.Count == My.CurrentInputView.ItemViews.Count) {
