@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace Melvolin.DataInput.Client
 {
     /// <summary>
-    /// The parameterless constructor creates the property map, but the (id, inputInfos) constructor
-    /// leaves it null, so the indexer throws on such instances.
+    /// Both constructors create the property map.
     /// </summary>
     public class LayoutInfo
     {
@@ -21,6 +20,7 @@ namespace Melvolin.DataInput.Client
         {
             this.id = id;
             this.inputInfos = inputInfos;
+            propertyItmes = new Dictionary<string, string>();
         }
         public int ID
         {
@@ -82,8 +82,7 @@ namespace Melvolin.DataInput.Client
         }
     }
     /// <summary>
-    /// Position, width and tab order of one input box. The full constructor does not create the
-    /// property map, so Properties and the indexer are null until assigned.
+    /// Position, width and tab order of one input box. Both constructors create the property map.
     /// </summary>
     public class InputInfo
     {
@@ -108,6 +107,7 @@ namespace Melvolin.DataInput.Client
             this.width = width;
             this.tabIndex = tabIndex;
             this.ctrlDef = ctrlDef;
+            propertyItmes = new Dictionary<string, string>();
         } 
         /// <summary>
         /// X坐标
