@@ -119,9 +119,9 @@ namespace Melvolin.DataInput.Client
                     {
                         break;
                     }
-                    // Tag must already hold a bool here; PB_Paint reads the same Tag as the
+                    // A null Tag reads as false here; PB_Paint reads the same Tag as the
                     // highlight flag.
-                    bool isEdit = (bool)ii.FlowPic.Tag;
+                    bool isEdit = Convert.ToBoolean(ii.FlowPic.Tag);
                     if (isEdit)
                     {
                         ii.FlowPic.Tag = false;
