@@ -342,7 +342,10 @@ namespace Melvolin.DataInput.Client
 
             // After re-wrapping, the slot just past the written text is cleared, because joining
             // two lines leaves one line empty at the end.
-            mItemViews[inpID + itemTexts.Count - 1].ItemText = "";
+            if (inpID + itemTexts.Count - 1 < 5)
+            {
+                mItemViews[inpID + itemTexts.Count - 1].ItemText = "";
+            }
             TextBox tbFocus = (TextBox)mItemViews[inpID - 1];
             tbFocus.Focus();
             tbFocus.SelectionStart = curSelectStart;
