@@ -261,11 +261,11 @@ namespace Melvolin.DataInput.Client.LPViews
 
                 try {
                     List<string> Items = ItemsStrUtil.divStr(value);
-                    // Integer division drops a partial row, and an empty value still yields one
-                    // row. For example, 7 items with an ItemCnt of 3 gives 2 rows. The loop below
-                    // then fills every view in order and blanks any view past the last item; items
-                    // past the view count are ignored.
-                    int rowCnt = Math.Max(1, Items.Count / LPDetailLine.ItemCnt );
+                    // The division rounds up so a partial row gets a line, and an empty value still
+                    // yields one row. For example, 7 items with an ItemCnt of 3 gives 3 rows. The
+                    // loop below then fills every view in order and blanks any view past the last
+                    // item; items past the view count are ignored.
+                    int rowCnt = Math.Max(1, (Items.Count + LPDetailLine.ItemCnt - 1) / LPDetailLine.ItemCnt );
                     if (rowCnt != m_Lines.Count)
                     {
                         this.LayoutView(rowCnt);
