@@ -346,9 +346,11 @@ namespace Melvolin.DataInput.Client
             {
                 mItemViews[inpID + i - 1].ItemText = str[i];
             }
-            // This writes one index past the last filled row, so the reflow must leave a row to
-            // spare.
-            mItemViews[inpID + str.Count - 1].ItemText = "";
+            // This clears the row after the last filled row, when such a row exists.
+            if (inpID + str.Count - 1 < m_CurRowCnt)
+            {
+                mItemViews[inpID + str.Count - 1].ItemText = "";
+            }
             TextBox textBox = (TextBox)mItemViews[inpID - 1];
             textBox.Focus();
             // The caret is placed at the join point, the old end of the previous row.
@@ -377,7 +379,7 @@ namespace Melvolin.DataInput.Client
             {
                 string s = text2 + mItemViews[i].ItemText;
                 // The carried text stops at the first row it fits in; otherwise it overflows
-                // downward, and anything left after the last row is dropped.
+                // downward, and anything left after the last row goes into added rows.
                 if (s.Length <= iHalfLineCharCnt)
                 {
                     TextBox box1 = (TextBox)mItemViews[i];
@@ -385,6 +387,7 @@ namespace Melvolin.DataInput.Client
                     box1.Focus();
                     box1.SelectionStart = 0;
                     box1.SelectionLength = 0;
+                    text2 = "";
                     break;
                 }
                 mItemViews[i].ItemText = s.Substring(0, iHalfLineCharCnt);
@@ -396,6 +399,16 @@ namespace Melvolin.DataInput.Client
                     TextBox box2 = (TextBox)mItemViews[i];
                     box2.Focus();
                 }
+            }
+            while (text2 != "")
+            {
+                LayoutView(m_CurRowCnt + 1);
+                TextBox box3 = (TextBox)mItemViews[m_CurRowCnt - 1];
+                box3.Text = text2.Length > iHalfLineCharCnt ? text2.Substring(0, iHalfLineCharCnt) : text2;
+                text2 = text2.Length > iHalfLineCharCnt ? text2.Substring(iHalfLineCharCnt) : "";
+                box3.Focus();
+                box3.SelectionStart = 0;
+                box3.SelectionLength = 0;
             }
             MyMask = false;
         }
