@@ -51,7 +51,6 @@ namespace Melvolin.DataInput.Client
                         {
                             MemoryStream stream = new MemoryStream(System.Convert.FromBase64String(strBase64));
                             this.InpView.picImage.AnsPic.AnsImg = Image.FromStream(stream);
-                            stream.Dispose();
                         }
                         else
                         {
