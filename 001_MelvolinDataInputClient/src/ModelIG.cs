@@ -116,6 +116,10 @@ namespace Melvolin.DataInput.Client
                             di.Type = WorkName;
                             DataInfos.Add(di);
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
                     if (DataInfos.Count > 0)
                     {
