@@ -53,7 +53,6 @@ namespace Melvolin.DataInput.Client
                         {
                             MemoryStream ms = new MemoryStream(Convert.FromBase64String(strAnsData));
                             InpView.picImage.AnsPic.AnsImg = Image.FromStream(ms);
-                            ms.Dispose();
                         }
                         else
                         {
