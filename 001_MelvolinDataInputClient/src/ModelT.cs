@@ -53,7 +53,6 @@ namespace Melvolin.DataInput.Client
                         {
                             MemoryStream ms = new MemoryStream(Convert.FromBase64String(strAns));
                             InpView.picImage.AnsPic.AnsImg = System.Drawing.Image.FromStream(ms);
-                            ms.Dispose();
                         }
                         else//不显示该幅附图
                             InpView.picImage.AnsPic.Width = 1;
