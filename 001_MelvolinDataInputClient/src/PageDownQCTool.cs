@@ -21,7 +21,7 @@ namespace Melvolin.DataInput.Client
             {
                 // The next record has to carry a QCM mark already, so records that have not been
                 // checked cannot be skipped.
-                if (Controller.Model.CurrentDataIndex < Controller.Model.ImageInfos.Count - 1)
+                if (Controller.Model.CurrentDataIndex < Controller.Model.DataInfos.Count - 1)
                 {
                     DataInfo dataInfo = Controller.Model.DataInfos[Controller.Model.CurrentDataIndex + 1];
                     if (dataInfo["QCM"] == null)
