@@ -38,8 +38,6 @@ namespace Melvolin.DataInput.Client
                 {
                     return;
                 }
-                //当前焦点的输入框
-                int startIndex = My.CurrentInputView.GetCurrentIndex();
                 //当前图片的资料信息
                 ImageInfo imageInfo = this.Controller.Model.ImageInfos[Controller.Model.CurrentDataIndex];
                 //当前页的资料信息
@@ -99,7 +97,7 @@ namespace Melvolin.DataInput.Client
                 string qcs = curPageData["QCM"];
                 // A missing QCM value or a mark list shorter than the field index throws; the
                 // catch clears MarkText.
-                My.MarkText.Text = qcs.Split(',')[startIndex];
+                My.MarkText.Text = qcs.Split(',')[curIndex];
 
                 bool isReadOnly = true;
                 // Only marks "C" and "B" let the field be edited.
@@ -107,7 +105,7 @@ namespace Melvolin.DataInput.Client
                 {
                     isReadOnly = false;
                 }
-                (My.CurrentInputView.ItemViews[startIndex] as TextBox).ReadOnly = isReadOnly;
+                (My.CurrentInputView.ItemViews[curIndex] as TextBox).ReadOnly = isReadOnly;
 
             }
             catch
