@@ -246,9 +246,9 @@ namespace ShowImgArea
 
         private void ComputeDrawingArea()
         {
-            // Without a selected area or an image, the draw size stays as it was; DrawImage uses
+            // Without an image, the draw size stays as it was; DrawImage uses
             // this size.
-            if (selectedEntity == null || this.m_OriginalImage == null)
+            if (this.m_OriginalImage == null)
             {
                 return;
             }
