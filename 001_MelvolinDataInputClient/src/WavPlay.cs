@@ -356,8 +356,10 @@ namespace Melvolin.DataInput.Client
                 long t = (int)((wavelen) * 1000.0);
                 if (s < t)
                 {
-                    MakeNewWave2(s, t);
-                    PlayPart();
+                    if (MakeNewWave2(s, t) >= 0)
+                    {
+                        PlayPart();
+                    }
                 }
             }
             else if (e.Button == MouseButtons.Right)
@@ -372,8 +374,10 @@ namespace Melvolin.DataInput.Client
                 // An end mark left of the start plays nothing.
                 if (s < t)
                 {
-                    MakeNewWave2(s, t);
-                    PlayPart();
+                    if (MakeNewWave2(s, t) >= 0)
+                    {
+                        PlayPart();
+                    }
                 }
             }
         }
