@@ -190,8 +190,8 @@ namespace MELVOLIN.ZenvoTec.Utils
 					for (int i = arr.Count; i < itemId; i++)
 						arr.Add("");
 				}
-				// Quotes are added around the value as is; embedded quotes are not doubled.
-				arr[itemId - 1] = '"' + value + '"';
+				// Quotes are added around the value; embedded quotes are doubled.
+				arr[itemId - 1] = '"' + (value ?? "").Replace("\"", "\"\"") + '"';
 				
 				return 0;
 			}
@@ -385,12 +385,11 @@ namespace MELVOLIN.ZenvoTec.Utils
 		public bool IsAsc = true;
 		int IComparer<List<string>>.Compare(List<string> data1, List<string> data2)
 		{
-			// Rows too short for the sort column make the comparison return 0, treating them as
-			// equal to any row.
+			// Rows too short for the sort column are compared as if that cell were empty.
 			try
 			{
-				String a = data1[CompareCol].ToString();
-				String b = data2[CompareCol].ToString();
+				String a = CompareCol < data1.Count ? data1[CompareCol].ToString() : "";
+				String b = CompareCol < data2.Count ? data2[CompareCol].ToString() : "";
 
 				if (IsAsc)
 					return a.CompareTo(b);
