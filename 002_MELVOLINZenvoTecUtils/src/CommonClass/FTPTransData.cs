@@ -73,6 +73,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                         }
                     }
                 }
+                ftpClient.DisConnect();
                 return flag;
             }
             catch
@@ -336,8 +337,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         public static bool CreateDir(FTPClient ftpClient, string ServerFolder)
         {
             // Each path segment is tried with an absolute ChDir. A missing segment is created
-            // relative to the current directory, which is the parent just entered, and then
-            // entered.
+            // by its absolute path from the root, and then entered.
             char[] chrSplit = new char[] { '/' };
             string[] strFolders = ServerFolder.Split(chrSplit,
                 StringSplitOptions.RemoveEmptyEntries);
@@ -347,11 +347,11 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 newFolder = newFolder + "/" + strFolders[i];
                 if(!ftpClient.ChDir(newFolder))
                 {
-                    if (!ftpClient.MkDir(strFolders[i]))
+                    if (!ftpClient.MkDir(newFolder))
                     {
                         return false;
                     }
-                    ftpClient.ChDir(strFolders[i]);
+                    ftpClient.ChDir(newFolder);
                 }
             }
             return true;
