@@ -35,9 +35,8 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             foreach (XmlNode node in IPNode.ChildNodes)
             {
                 // Child nodes lacking TempID or CtrlNo, such as comments or text, are skipped;
-                // Attributes is null for those only when the node is not an element, which would
-                // throw here.
-                if (node.Attributes["TempID"] == null || node.Attributes["CtrlNo"] == null)
+                // Attributes is null for those when the node is not an element.
+                if (node.Attributes == null || node.Attributes["TempID"] == null || node.Attributes["CtrlNo"] == null)
                     continue;
 
                 // The first child matching both numbers wins; a non-numeric TempID or CtrlNo
@@ -58,7 +57,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
             List<String> retList = new List<String>();
             foreach (XmlNode node in IPNode.ChildNodes)
             {
-                if (node.Attributes["TempID"] == null || node.Attributes["CtrlNo"] == null)
+                if (node.Attributes == null || node.Attributes["TempID"] == null || node.Attributes["CtrlNo"] == null)
                     continue;
 
                 // Unlike getIPropValue, every matching child contributes names, so duplicate
