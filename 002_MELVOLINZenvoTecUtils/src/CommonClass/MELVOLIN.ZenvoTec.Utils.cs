@@ -14,9 +14,8 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         ImgChkNode m_imgChk = null;
         string m_FV = "";
         /// <summary>
-        /// Wraps one image element: every "D" child becomes an ImageD and any other child becomes
-        /// the check node, so the last non-D child, which includes an FV element if present, is the
-        /// one kept.
+        /// Wraps one image element: every "D" child becomes an ImageD and any other child except FV
+        /// becomes the check node, so the last such child is the one kept.
         /// </summary>
         public ImageInfo(XmlDocument doc, XmlNode imageNode)
         {
@@ -28,13 +27,13 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 {
                     imageDList.Add(new ImageD(m_Doc, imageChildNode));
                 }
-                else
+                else if (!imageChildNode.Name.Equals("FV"))
                 {
                     m_imgChk = new ImgChkNode(m_Doc, imageChildNode);
                 }
             }
-            // FV is read separately from the child scan, so an FV element is also the one held as
-            // m_imgChk when no other non-D child follows it.
+            // FV is read separately from the child scan, so an FV element is never held as
+            // m_imgChk.
             XmlNode FVNode = imageNode.SelectSingleNode("./FV");
             if (FVNode != null)
                 m_FV = FVNode.InnerText;
