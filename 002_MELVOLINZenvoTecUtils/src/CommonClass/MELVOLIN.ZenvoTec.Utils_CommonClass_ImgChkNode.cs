@@ -25,9 +25,9 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         }
         public int GetErrorMsgCnt()
         {
-            // This count includes every child, both E and P, and throws if the node was never
+            // This count includes every child, both E and P, and is zero if the node was never
             // created.
-            return m_ChkCNode.ChildNodes.Count;
+            return m_ChkCNode == null ? 0 : m_ChkCNode.ChildNodes.Count;
         }
         public int GetChkEPMsgType(int idx)
         {
@@ -75,7 +75,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         {
             // Removing the first child again and again avoids changing a child list while it is
             // being walked by index.
-            while (m_ChkCNode.ChildNodes.Count > 0)
+            while (m_ChkCNode != null && m_ChkCNode.ChildNodes.Count > 0)
             {
                 m_ChkCNode.RemoveChild(m_ChkCNode.ChildNodes[0]);
             }
