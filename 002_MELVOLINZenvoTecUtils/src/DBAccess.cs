@@ -462,10 +462,11 @@ namespace MELVOLIN.ZenvoTec.Utils
 
         public int GenerateModuleIdWithTrans(string sql)
         {
+            SqlDataReader dr = null;
             try
             {
                 dataAdapter.SelectCommand.CommandText = sql;
-                SqlDataReader dr = dataAdapter.SelectCommand.ExecuteReader();
+                dr = dataAdapter.SelectCommand.ExecuteReader();
                 while (dr.Read())
                 {
                     if (dr[0] is System.DBNull)
@@ -487,6 +488,13 @@ namespace MELVOLIN.ZenvoTec.Utils
             {
                 lastError = e.Message;
                 return -1;
+            }
+            finally
+            {
+                if (dr != null && !dr.IsClosed)
+                {
+                    dr.Close();
+                }
             }
         }
         #endregion
