@@ -137,8 +137,8 @@ namespace MELVOLIN.ZenvoTec.Utils
             return tbl.Rows[0][0].ToString();
         }
         /// <summary>
-        /// Takes MAX+1 from PROJECT_LOG on the work database and inserts into PROJECT_LOG on the
-        /// main database. That database is the same one only when the connection strings match. Two
+        /// Takes MAX+1 from PROJECT_LOG on the main database and inserts into PROJECT_LOG on the
+        /// main database. The work database is reused only when the connection strings match. Two
         /// callers running at the same time can read the same MAX.
         /// </summary>
         static public int GetNewPID(DBAccess workDB, string workDBKey,string prjType)
@@ -148,7 +148,7 @@ namespace MELVOLIN.ZenvoTec.Utils
             if (mainDBConn != workDB.connString)
                 mainDB = new DBAccess(mainDBConn);
             DataTable tbl = new DataTable();
-            workDB.getDataFromDb("Select Isnull(Max(PROJECT_ID), 0) + 1 PID From PROJECT_LOG", tbl);
+            mainDB.getDataFromDb("Select Isnull(Max(PROJECT_ID), 0) + 1 PID From PROJECT_LOG", tbl);
             int pid = Convert.ToInt32(tbl.Rows[0][0]);
             mainDB.UpdateData("Insert PROJECT_LOG Values(" + pid + ",'" + SqlEscape(workDBKey) + "','" + SqlEscape(prjType) + "')");
             return pid;
