@@ -739,6 +739,7 @@ namespace MELVOLIN.ZenvoTec.Utils
             {
                 if (t.StartsWith(workType)) no++;
             }
+            while (batTS.Contains(workType + Convert.ToString(no))) no++;
 
             return workType + Convert.ToString(no);
         }
