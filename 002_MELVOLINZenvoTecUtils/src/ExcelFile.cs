@@ -179,11 +179,11 @@ namespace MELVOLIN.ZenvoTec.Utils
             Excel.Application theExcel = new Excel.Application();//泄露进程
             theExcel.EnableEvents = false;
 
-            // With no template, the output is xlsx when the Excel version reports "12.0" and xls
+            // With no template, the output is xlsx when the Excel version is 12.0 or newer and xls
             // otherwise.
             if (m_Template == "")
             {
-                if (theExcel.Version == "12.0")
+                if (int.Parse(theExcel.Version.Split('.')[0]) >= 12)
                     m_Ext = "xlsx";
                 else
                     m_Ext = "xls";
@@ -197,7 +197,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                     m_Ext = m_Template.Substring(pos+1);
                 else
                 {
-                    if (theExcel.Version == "12.0")
+                    if (int.Parse(theExcel.Version.Split('.')[0]) >= 12)
                         m_Ext = "xlsx";
                     else
                         m_Ext = "xls";
@@ -236,7 +236,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                 // get_Item would fail for that index.
                 while (MaxSheetIdx > sheets.Count)
                 {
-                    sheets.Add(Missing.Value, Missing.Value, Missing.Value, Missing.Value);
+                    sheets.Add(Missing.Value, sheets.get_Item(sheets.Count), Missing.Value, Missing.Value);
                 }
 
                 foreach (int key in m_Sheets.Keys)

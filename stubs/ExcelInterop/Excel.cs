@@ -133,12 +133,12 @@ namespace Microsoft.Office.Interop.Excel
         {
             return new Worksheet(m_Book.GetSheetAt(Convert.ToInt32(Index) - 1));
         }
-        /// <summary>As Excel: a new sheet "SheetN" before the active sheet, and it becomes the active one.</summary>
+        /// <summary>As Excel: a new sheet "SheetN" after the sheet given as After, else before the active sheet, and it becomes the active one.</summary>
         public object Add(object Before, object After, object Count, object Type)
         {
             int n = m_Book.NumberOfSheets + 1;
             while (m_Book.GetSheet("Sheet" + n) != null) n++;
-            int pos = m_Book.ActiveSheetIndex;
+            int pos = After is Worksheet ? m_Book.GetSheetIndex(((Worksheet)After).m_Sheet) + 1 : m_Book.ActiveSheetIndex;
             ISheet sheet = m_Book.CreateSheet("Sheet" + n);
             m_Book.SetSheetOrder(sheet.SheetName, pos);
             m_Book.SetActiveSheet(pos);
