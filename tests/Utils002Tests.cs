@@ -23,8 +23,8 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(0, ItemsStrUtil.GetDiffChars("abcd", "abcd"));
             Assert.Equal(1, ItemsStrUtil.GetDiffChars("abcd", "abxd"));
             Assert.Equal(2, ItemsStrUtil.GetGroupDiffChars(packed, ItemsStrUtil.combStrs(new List<string> { "z", "b|d", "" })));
-            // lists of different lengths are not compared
-            Assert.Equal(0, ItemsStrUtil.GetGroupDiffChars(packed, "\"a\""));
+            // lists of different lengths are compared as whole strings
+            Assert.Equal(10, ItemsStrUtil.GetGroupDiffChars(packed, "\"a\""));
         }
 
         static string NewDir()

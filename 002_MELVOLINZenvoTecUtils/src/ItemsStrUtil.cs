@@ -296,8 +296,8 @@ using System.Runtime.InteropServices;
 		{
 			List<string> lsStr1 = divStr(rightStr);
 			List<string> lsStr2 = divStr(errStr);
-			// Lists of different lengths count as 0 differences, not as a mismatch.
-			if (lsStr1.Count != lsStr2.Count) return 0;
+			// Lists of different lengths are compared as whole strings, separators included.
+			if (lsStr1.Count != lsStr2.Count) return GetDiffChars(rightStr, errStr);
 			int iCount = 0;
 			for(int i=0;i< lsStr1.Count;i++)
 			{
