@@ -287,7 +287,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                 {
                     // Otherwise the preceding character must be a voiced or semi-voiced mark on
                     // ki, shi, chi or hi, which gives gi, ji, di, bi or pi. This reads n-2.
-                    str_fen = str_text[n - 2].ToString();
+                    str_fen = n >= 2 ? str_text[n - 2].ToString() : "";
                     if (str_moji.Equals("ﾟ") && str_fen.Equals("ﾋ"))
                         return true;
                     else if (str_moji.Equals("ﾞ") && (str_fen.Equals("ｷ") || str_fen.Equals("ｼ") || str_fen.Equals("ﾁ") || str_fen.Equals("ﾋ")))
