@@ -31,7 +31,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                 return -1;
             
             // 建立題庫節點資料
-            if (createNodeData(ImageDataSize, imgsdata, xmlcontent) == -1)
+            if (createNodeData(imgsdata.Count, imgsdata, xmlcontent) == -1)
                 return -1;
             return 0;
         }
@@ -55,7 +55,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                 // A missing first line converts to 0 here and is then rejected by the null check
                 // below.
                 String lenstrings = sr.ReadLine();          // 讀取第一筆字串
-                ImageDataSize = Convert.ToInt64(lenstrings);    // 轉換為圖檔長度數字
+                Int64 datasize = Convert.ToInt64(lenstrings);    // 轉換為圖檔長度數字
 
                 if (lenstrings == null)
                 {
@@ -65,13 +65,14 @@ namespace MELVOLIN.ZenvoTec.Utils
                 }
                 // 把filestream移到資料開始處
                 filestream.Position = 0;
-                while (filestream.ReadByte() != 0x0A)           // 移到第一個0x0A
+                Int32 nb;
+                while ((nb = filestream.ReadByte()) != 0x0A && nb != -1)           // 移到第一個0x0A
                 { }
 
                 Int64 i = 0;
                 Int32 rb;
                 // A file shorter than the declared count fails with -1.
-                for (i = 0; i < ImageDataSize; i++)             // 讀取圖檔資料
+                for (i = 0; i < datasize; i++)             // 讀取圖檔資料
                 {
                     rb = filestream.ReadByte();
                     if (rb == -1)
@@ -135,8 +136,10 @@ namespace MELVOLIN.ZenvoTec.Utils
                 qnd = new QuesNodeData();
                 if (!qnd.LoadData(node, imgdata))
                     return -1;
+                qnd.AttrS += Convert.ToInt32(ImageDataSize);
                 QNodeList.Add(qnd);
             }
+            ImageDataSize += imgdatasize;
             return 0;
         }
 
@@ -145,6 +148,20 @@ namespace MELVOLIN.ZenvoTec.Utils
             String filepath = Path.GetDirectoryName(filename);
             if (!String.IsNullOrEmpty(filepath) && !Directory.Exists(filepath))
                 Directory.CreateDirectory(filepath);
+
+            XmlDataDocument docs = new XmlDataDocument();
+            docs.XmlResolver = null;
+
+            // The XML is re-parsed from getXmlContent, so it must be well-formed; if not,
+            // false comes back before the file is touched.
+            try
+            {
+                docs.LoadXml(this.getXmlContent());
+            }
+            catch
+            {
+                return false;
+            }
 
             FileStream filestream = File.Create(filename);
             StreamWriter sw = new StreamWriter(filestream);
@@ -165,14 +182,8 @@ namespace MELVOLIN.ZenvoTec.Utils
                     filestream.Write(qn.ImgData, 0, qn.ImgData.Length);
             }
 
-            XmlDataDocument docs = new XmlDataDocument();
-            docs.XmlResolver = null;
-
             try
             {
-                // The XML is re-parsed from getXmlContent, so it must be well-formed; if not,
-                // false comes back with the header and images already written.
-                docs.LoadXml(this.getXmlContent());
                 docs.Save(filestream);
                 filestream.Close();
             }
@@ -470,9 +481,9 @@ namespace MELVOLIN.ZenvoTec.Utils
 
                 // The first child is the question text; the answer is read only when there are
                 // exactly two children.
-                quesContent = QNode.ChildNodes[0].InnerText;
+                quesContent = QNode.ChildNodes[0].InnerXml;
                 if(QNode.ChildNodes.Count == 2)
-                    ansContent = QNode.ChildNodes[1].InnerText;
+                    ansContent = QNode.ChildNodes[1].InnerXml;
                 // The image is bytes s to s+l-1 of the shared block: s=100 and l=50 take bytes 100
                 // through 149.
                 imgData = imgsdata.GetRange(attrS, attrL).ToArray();
