@@ -192,7 +192,7 @@ namespace MELVOLIN.ZenvoTec.Utils
                 m_Input.Text = GetCurWord();
 
                 // 將下一個單字的辨識，置換到下一個單位
-                curP = m_Input.Text.IndexOf(' ', curP);
+                curP = m_Input.Text.IndexOf(' ', Math.Min(curP, m_Input.Text.Length));
 
                 if (curP < 0)
                     curP = m_Input.Text.Length;
