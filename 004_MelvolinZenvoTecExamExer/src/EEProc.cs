@@ -121,7 +121,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                             str += ("," + String.Join(",", data.MyHours.ToArray()));
                         // The saved value is Today followed by each hour, comma-separated; with
                         // Today "X" and hours "8","9" it sends "X,8,9".
-                        object objVal = WebSvr.GetResult("WPSaveMyTime", Token, ProfType, str);
+                        object objVal = WebSvr.GetResult("WPSaveMyTime", Token, data.ProfType, str);
                         if (objVal == null || !Convert.ToBoolean(objVal))
                             return false;
                         else
