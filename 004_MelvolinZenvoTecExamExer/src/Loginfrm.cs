@@ -296,7 +296,8 @@ namespace Melvolin.ZenvoTec.ExamExer
         {
             if (e.KeyChar == char.Parse("\r") || e.KeyChar == char.Parse("\n"))
             {
-                btnOK_Click(sender, e);
+                if (btnOK.Enabled)
+                    btnOK_Click(sender, e);
             }
         }
 
