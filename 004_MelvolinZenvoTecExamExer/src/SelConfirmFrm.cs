@@ -117,8 +117,9 @@ namespace Melvolin.ZenvoTec.ExamExer
 
         private void bgwSelfChk_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (m_SelfConType.Status == 2)
+            if (e.Error != null || m_SelfConType.Status == 2)
             {
+                m_WaitFrm.Hide();
                 MessageBox.Show(StrDic.GetStr("SELFC002"), StrDic.GetStr("ERR"), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else
