@@ -62,6 +62,7 @@ namespace Melvolin.ZenvoTec.ExamExer
                 CompilerParameters comPara = new CompilerParameters();
                 comPara.GenerateExecutable = false;
                 comPara.GenerateInMemory = true;
+                if (ReferenceArgs != null) comPara.ReferencedAssemblies.AddRange(ReferenceArgs);
                 CompilerResults result = icc.CompileAssemblyFromDom(comPara, new CodeCompileUnit[] { CCU });
 
 
