@@ -159,7 +159,7 @@ namespace Melvolin.ZenvoTec.Login
                     m_Proc = Convert.ToInt32(current * 100 / cnt);
                     myRF();
                 }
-                foreach (string df in okList)
+                foreach (string df in okList.ToArray())
                 {
                     if (!IsUnderDir(m_TempDir, df) || !IsUnderDir(rootdir, df))
                     {
@@ -168,6 +168,7 @@ namespace Melvolin.ZenvoTec.Login
                     }
                     File.Copy(m_TempDir + df, rootdir + df, true);
                     File.Delete(m_TempDir + df);
+                    okList.Remove(df);
                 }
                 return true;
             }
