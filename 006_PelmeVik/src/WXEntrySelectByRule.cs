@@ -905,9 +905,9 @@ namespace PelmeVik
                             {
                                 throw new Exception("T-GetMixSandFun is Null!");
                             }
-                            // The PC view asks for the check image with template 100, not the
-                            // value from WXEntryCtrlParm.
-                            var mixImgBytes = GetMixSandFun(2427, rootChild.tempID, rootChild.ctrlNO, rootChild.Vunselect, 100, false);
+                            // The PC view asks for the check image with the kind 1 template from
+                            // WXEntryCtrlParm.
+                            var mixImgBytes = GetMixSandFun(2427, rootChild.tempID, rootChild.ctrlNO, rootChild.Vunselect, Convert.ToInt32(WXEntryCtrlParm.Split(',')[0]), false);
                             if (mixImgBytes == null)
                             {
                                 throw new Exception("T-mixImg is Null!");
@@ -937,7 +937,7 @@ namespace PelmeVik
                             {
                                 throw new Exception("T-GetMixSandFun is Null!");
                             }
-                            var mixImgBytes = GetMixSandFun(2427, rootChild.tempID, rootChild.ctrlNO, rootChild.Vunselect, 100, true);
+                            var mixImgBytes = GetMixSandFun(2427, rootChild.tempID, rootChild.ctrlNO, rootChild.Vunselect, Convert.ToInt32(WXEntryCtrlParm.Split(',')[1]), true);
                             if (mixImgBytes == null)
                             {
                                 throw new Exception("T-mixImg is Null!");
