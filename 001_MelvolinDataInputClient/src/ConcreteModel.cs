@@ -232,7 +232,6 @@ namespace Melvolin.DataInput.Client
                         {
                             System.IO.MemoryStream ms = new System.IO.MemoryStream(Convert.FromBase64String(ansStr));
                             InpView.picImage.AnsPic.AnsImg = System.Drawing.Image.FromStream(ms);
-                            ms.Dispose();
                         }
                         else
                         {

@@ -123,7 +123,6 @@ namespace Melvolin.DataInput.Client
                             // The answer image is decoded from base64; any decoding failure is
                             // swallowed and the view is left as it was.
                             InpView.picImage.AnsPic.AnsImg = System.Drawing.Image.FromStream(ms);
-                            ms.Dispose();
                         }
                         else
                         {
