@@ -54,6 +54,7 @@ namespace WebService
                 CompilerParameters parameters = new CompilerParameters();
                 parameters.GenerateExecutable = false;
                 parameters.GenerateInMemory = true;
+                if (ReferenceArgs != null) parameters.ReferencedAssemblies.AddRange(ReferenceArgs);
                 CompilerResults compileResult = codeProvider.CompileAssemblyFromDom(parameters, compileUnit);
                 if (compileResult.Errors.HasErrors)
                 {
