@@ -1286,11 +1286,11 @@ namespace PelmeVik
                                         {
                                             throw new Exception(@"T-GetMixSandFun is Null!");
                                         }
-                                        // The image is fetched again here with mode 100 rather
-                                        // than the configured mode used when the snippet was
-                                        // planted. group.cutOneList[0] supplies TempID and CtrlNO,
+                                        // The image is fetched again here with the configured
+                                        // mode used when the snippet was planted.
+                                        // group.cutOneList[0] supplies TempID and CtrlNO,
                                         // which every snippet of the group shares.
-                                        byte[] resultImg = this.GetMixSandFun(2426, group.cutOneList[0].TempID, group.cutOneList[0].CtrlNO, group.MyLastAnswerStr, 100, false);
+                                        byte[] resultImg = this.GetMixSandFun(2426, group.cutOneList[0].TempID, group.cutOneList[0].CtrlNO, group.MyLastAnswerStr, System.Convert.ToInt32(this.WXEntryCtrlParm.Split(',')[2]), false);
                                         if (resultImg == null)
                                         {
                                             throw new Exception(@"T-mixImg is Null!");
@@ -1336,7 +1336,7 @@ namespace PelmeVik
                                         {
                                             throw new Exception(@"T-GetMixSandFun is Null!");
                                         }
-                                        byte[] resultImg = this.GetMixSandFun(2426, group.cutOneList[0].TempID, group.cutOneList[0].CtrlNO, group.MyLastAnswerStr, 100, true);
+                                        byte[] resultImg = this.GetMixSandFun(2426, group.cutOneList[0].TempID, group.cutOneList[0].CtrlNO, group.MyLastAnswerStr, System.Convert.ToInt32(this.WXEntryCtrlParm.Split(',')[3]), true);
                                         if (resultImg == null)
                                         {
                                             throw new Exception(@"T-mixImg is Null!");
