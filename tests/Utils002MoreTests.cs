@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -59,6 +60,10 @@ namespace MelvolinZenvoTec.Tests
             Assert.True(ftp.UploadFile(top + "/a/data.bin", src));
             Assert.True(ftp.UploadFile(top + "/a/sub/x.bin", src));
             Assert.Equal(new[] { "data.bin", "sub" }, ftp.Dir(top + "/a").OrderBy(s => s));
+            // a batch's second file goes to a new top folder after the first entered its own
+            Assert.True(ftp.UploadFiles(new List<string> { top + "/a/y.bin", top + "x/z.bin" }, new List<string> { src, src }));
+            Assert.Equal(new[] { "z.bin" }, ftp.Dir(top + "x"));
+            Assert.True(ftp.DeleteDir(top + "x"));
             Assert.True(ftp.MakeDir(top + "/m/n"));
             string local = Path.Combine(dir, "up"), back = Path.Combine(dir, "back");
             NewFile(Directory.CreateDirectory(local).FullName, "u.bin", 300);
@@ -159,8 +164,9 @@ namespace MelvolinZenvoTec.Tests
             csv.setItemText(1, 2, "ｱｲ");
             csv.addLine();
             csv.setItemValue(2, 1, "x");
+            csv.setItemText(2, 2, "5\"");
             Assert.Equal(0, csv.SaveFile());
-            Assert.Equal(Bytes(SjisYamada, ",\"", new byte[] { 0xB1, 0xB2 }, "\"" + nl + "x"),
+            Assert.Equal(Bytes(SjisYamada, ",\"", new byte[] { 0xB1, 0xB2 }, "\"" + nl + "x,\"5\"\"\""),
                 File.ReadAllBytes(Path.Combine(dir, "20240101K1.csv")));
 
             FTxtFile txt = new FTxtFile();
@@ -290,6 +296,7 @@ namespace MelvolinZenvoTec.Tests
             q.addQues("jpg", 1, "问题2", "b.jpg", 0, new byte[] { 4, 5 });
             q.addQues("jpg", 2, "问题3", "a.jpg", 1, null);
             q.setAnsContent(0, "答1");
+            q.setAnsContent(1, "x &amp; y");
             Assert.True(q.saveQuesDataFile(path));
 
             QuesData back = new QuesData();
@@ -301,6 +308,9 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("问题3", back.getQuesContent(2));
             Assert.Equal("答1", back.getAnsContent(0));
             Assert.Equal(2, back.getQuesBByID(0));
+            // saved again as loaded, the escaped answer included
+            Assert.True(back.saveQuesDataFile(path));
+            Assert.Equal("x &amp; y", back.getAnsContent(1));
         }
 
         // T10: deadline rules: a day rule past month end falls back to the last day; hour 24 is midnight
