@@ -577,6 +577,21 @@ public class WorkKindsTests
         });
     }
 
+    // MLStr: Enter in the middle of the last row moves the rest of the row into a new row.
+    [Fact]
+    public void E_MultiLineEnterKeepsTheRest()
+    {
+        File.WriteAllText(m_Data, "<BAT><IP><C TempID=\"1\" CtrlNo=\"1\" CtrlDef=\"MLStr\" RowCnt=\"1\" ColCharCnt=\"8\" /></IP><IMG N=\"1_1_1_1_1.png\" S=\"0\" L=\"0\" /></BAT>");
+        Session("E1", "E", "", di =>
+        {
+            TextBox row = (TextBox)Item();
+            row.Text = "ABCD";
+            row.SelectionStart = 2;
+            Enter();
+            Assert.Equal(ItemsStrUtil.combStrs(new List<string> { "AB", "CD" }), Text);
+        });
+    }
+
     // UDB: image above, entry area below with room for the item.
     [Fact]
     public void UDB_ShowsEntryArea()
