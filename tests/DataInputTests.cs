@@ -11,7 +11,7 @@ using Melvolin.DataInput.Client;
 using MELVOLIN.ZenvoTec.Utils;
 using Xunit;
 
-// 001 data-entry window (D1-D4) on samples/001: page 1 holds a required Kanji item (letters too,
+// 001 data-entry window on samples/001: page 1 holds a required Kanji item (letters too,
 // at most 10), page 2 a fixed-length 4-digit Num item that commits when full.
 // The window's state (My, InputViewFactory) is static: tests of 001 windows share this collection
 // and run their windows through OnUi.

@@ -12,7 +12,7 @@ using Melvolin.ZenvoTec.ExamExer;
 using MELVOLIN.ZenvoTec.Utils;
 using Xunit;
 
-// 004 screens (X1-X8) as examples/ExamExerHost joins them, on samples/004 (two images of one 4-digit
+// 004 screens as examples/ExamExerHost joins them, on samples/004 (two images of one 4-digit
 // item; exam answers 1234, 5678; the self-check batch was typed 2486, 1357) and the SOAP stand-in
 // (SOAP_PORT or 8081; users zhang01 and li02 are this file's). 001 windows run on its UI thread.
 [Collection("001")]
@@ -245,7 +245,7 @@ public class ExamExerTests
         Assert.Equal(1, proc.ExerList[0].ErrCnt);
     }
 
-    // X4: with a help file (the example's second argument) the help button downloads it through the
+    // with a help file (the example's second argument) the help button downloads it through the
     // proxy (http_proxy in a run; here the help web stand-in, HELP_PORT or 8083) into the help folder.
     [Fact]
     public void HelpFileDownloadedIntoTheHelpFolder()

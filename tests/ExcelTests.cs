@@ -18,7 +18,7 @@ namespace MelvolinZenvoTec.Tests
             return sheet.GetRow(row - 1).GetCell(col - 1);
         }
 
-        // T8: Excel output, read back through NPOI
+        // Excel output, read back through NPOI
         [Fact]
         public void ExcelFile_TwoSheetsTextFormatColourBorderNote()
         {

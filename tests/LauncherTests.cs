@@ -11,7 +11,7 @@ using Melvolin.ZenvoTec.ExamExer;
 using Melvolin.ZenvoTec.Login;
 using Xunit;
 
-// 005 launcher (L1-L4) against the SOAP stand-in (stubs/soap, port SOAP_PORT or 8081; user wang03
+// 005 launcher against the SOAP stand-in (stubs/soap, port SOAP_PORT or 8081; user wang03
 // is this file's). Its windows run on the 001 tests' UI thread, in their collection.
 [Collection("001")]
 public class LauncherTests : IDisposable
@@ -152,7 +152,7 @@ public class LauncherTests : IDisposable
         Assert.NotEqual("", Program.Token);
     }
 
-    // L1: the launcher's Main on a Japanese system (OEM code page 932), in a Bin older than the
+    // the launcher's Main on a Japanese system (OEM code page 932), in a Bin older than the
     // server (and no updater): the version check's messages in Japanese; with "U" no check, no messages.
     [Fact]
     public void MainChoosesJapaneseAndUSkipsTheVersionCheck()

@@ -10,7 +10,7 @@ using MELVOLIN.ZenvoTec.Utils;
 using PelmeVik;
 using Xunit;
 
-// 006 micro-entry (P1-P7) as examples/PelmeVikExample hosts it: outer network through the SOAP
+// 006 micro-entry as examples/PelmeVikExample hosts it: outer network through the SOAP
 // stand-in (EMMainCtrlSvr on SOAP_PORT or 8081, WX_WebServiceHX on 8082), inner network on the
 // SQL Server stand-in (SQLSERVER_PORT or 14330). Sample images: stubs/soap/data/images.
 public class PelmeVikTests
@@ -124,7 +124,7 @@ public class PelmeVikTests
         return (int)tile.GetType().GetField("IsMix").GetValue(tile);
     }
 
-    // P1: web tables; planted tiles carry two different ids; 2428 refuses the web
+    // web tables; planted tiles carry two different ids; 2428 refuses the web
     [Fact]
     public void WebTables_2419_2426_2427()
     {
@@ -144,7 +144,7 @@ public class PelmeVikTests
         Assert.Equal("*2428不再支持微信!", ex.InnerException.Message);
     }
 
-    // P2 + P4: 2419 panels (cut, and full picture with two images of one template), answers
+    // 2419 panels (cut, and full picture with two images of one template), answers
     [Fact]
     public void PcPanel_2419_CutAndFullPicture()
     {
@@ -168,7 +168,7 @@ public class PelmeVikTests
         }
     }
 
-    // P2 + P4: 2426 and 2427 plant a reverse (to mark) and a positive (to leave) tile
+    // 2426 and 2427 plant a reverse (to mark) and a positive (to leave) tile
     [Fact]
     public void PcPanel_2426_2427_PlantedTiles()
     {
@@ -199,7 +199,7 @@ public class PelmeVikTests
         }
     }
 
-    // P2 + P4: 2428 with two groups: a click takes its own group's mark; D1-D4 set every group
+    // 2428 with two groups: a click takes its own group's mark; D1-D4 set every group
     [Fact]
     public void PcPanel_2428_MarksPerGroup()
     {
@@ -221,7 +221,7 @@ public class PelmeVikTests
         Assert.Equal("True:1;?;?;2;", Submit(entry, pc, Answers, null, out act));
     }
 
-    // P7: WX service calls and the outer-network calls through 004's WebServiceMethod
+    // WX service calls and the outer-network calls through 004's WebServiceMethod
     [Fact]
     public void WxService_Calls()
     {
@@ -248,7 +248,7 @@ public class PelmeVikTests
         Assert.Equal(0, ex.CommitWXData(s_Svr, s_Token, "1001", "B9", "WXP", 9, "1", new byte[] { 1 }));
     }
 
-    // P3: a web submission the WX service did not take is reported as failed
+    // a web submission the WX service did not take is reported as failed
     [Fact]
     public void WebSubmit_FailedCommitIsFailure()
     {

@@ -28,7 +28,7 @@ namespace MelvolinZenvoTec.Tests
             return dt;
         }
 
-        // T4: checkName looks the name up in LASTNAME_INFO / FIRSTNAME_INFO (InfoDBConnStr setting)
+        // checkName looks the name up in LASTNAME_INFO / FIRSTNAME_INFO (InfoDBConnStr setting)
         [Fact]
         public void CheckName_FindsListedName_WarnsOnUnknown()
         {
@@ -43,7 +43,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("姓的假名发音数据库不存在，请确认", msg);
         }
 
-        // T6: the image DB of a project with its own server, the common one otherwise, the data DB
+        // the image DB of a project with its own server, the common one otherwise, the data DB
         [Fact]
         public void DBUtils_FindsProjectDataAndImageDB()
         {
@@ -59,7 +59,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(0x11, ((byte[])data.Rows[0][0])[0]);
         }
 
-        // T6 / T10: a new project id, then its deadline from the ET_DEF_INFO rule, logged in the log DB
+        // a new project id, then its deadline from the ET_DEF_INFO rule, logged in the log DB
         [Fact]
         public void ETUtils_CreatesProjectDeadline()
         {
@@ -77,7 +77,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Empty(Query(MainDB, "Select * From ET_PROJECT_INFO Where PROJECT_ID=" + (pid + 1)).Rows);
         }
 
-        // T10: DELETE only for 管理; a typist with forbid rows may only use the listed ids
+        // DELETE only for 管理; a typist with forbid rows may only use the listed ids
         [Fact]
         public void TypistInfo_PermitsAndRefuses()
         {
@@ -95,7 +95,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Single(Query(MainDB, "Select * From FORBIDDEB_LOG_INFO Where TYPIST_ID='T002' And CL_ID=100").Rows);
         }
 
-        // T8: the output files of a batch are saved in one transaction; a failing file rolls all back
+        // the output files of a batch are saved in one transaction; a failing file rolls all back
         [Fact]
         public void FileFactory_SavesInOneTransaction()
         {

@@ -6,7 +6,7 @@ using EMWebUpgrade;
 using Melvolin.ZenvoTec.ExamExer;
 using Xunit;
 
-// 003 updater (U1-U2) against the SOAP stand-in's client package (stubs/soap/data/client: its
+// 003 updater against the SOAP stand-in's client package (stubs/soap/data/client: its
 // delete row ..\Outside.txt climbs out of the client folder; Bin\EMWebLogin.exe is the built
 // launcher), in the layout <client>\Bin (programs, config), <client>\temp, run from Bin.
 // The dialog ends other processes of the test host's name, as it does the updater's.

@@ -49,7 +49,7 @@ namespace MelvolinZenvoTec.Tests
             return ftp;
         }
 
-        // T7: upload, list (also a folder of two files named without its leading /), resume download,
+        // upload, list (also a folder of two files named without its leading /), resume download,
         // size, rename and delete against the FTP server
         [Fact]
         public void Ftp_UploadListResumeRenameDelete()
@@ -99,7 +99,7 @@ namespace MelvolinZenvoTec.Tests
             c.DisConnect();
         }
 
-        // T7: the file server client over FTP: upload, download, resume
+        // the file server client over FTP: upload, download, resume
         [Fact]
         public void FileServer_UploadDownloadResumeByFtp()
         {
@@ -152,7 +152,7 @@ namespace MelvolinZenvoTec.Tests
             return parts.SelectMany(p => p is string ? Encoding.ASCII.GetBytes((string)p) : (byte[])p).ToArray();
         }
 
-        // T8: CSV, fixed-width text (cp932) and XML (cp936) files written byte for byte
+        // CSV, fixed-width text (cp932) and XML (cp936) files written byte for byte
         [Fact]
         public void OutputFiles_WrittenInTheirCodePages()
         {
@@ -208,7 +208,7 @@ namespace MelvolinZenvoTec.Tests
             public void Down(Keys k) { OnKeyDown(new KeyEventArgs(k)); }
         }
 
-        // T5: a word picked from the popup by a digit key, and by Right
+        // a word picked from the popup by a digit key, and by Right
         [Fact]
         public void WordTip_PicksWordByDigitAndRight()
         {
@@ -236,7 +236,7 @@ namespace MelvolinZenvoTec.Tests
             form.Close();
         }
 
-        // T5: an added word is stored once, and in the order FindWords searches
+        // an added word is stored once, and in the order FindWords searches
         [Fact]
         public void UserDic_AddWordOnceAndInOrder()
         {
@@ -256,7 +256,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(new[] { "apple", "application", "apply" }, dic.FindWords("appl").Select(w => w.Word).OrderBy(w => w));
         }
 
-        // T9: a form layout saved and reloaded, then one form's items replaced from XML
+        // a form layout saved and reloaded, then one form's items replaced from XML
         [Fact]
         public void FormLayout_SaveLoadAndSetForm()
         {
@@ -285,7 +285,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("v", back.GetFormLayoutXML(1).SelectSingleNode("//I/@K").Value);
         }
 
-        // T10: a question bank saved and loaded; a question naming a known image shares its bytes
+        // a question bank saved and loaded; a question naming a known image shares its bytes
         [Fact]
         public void QuesData_SaveLoad()
         {
@@ -313,7 +313,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("x &amp; y", back.getAnsContent(1));
         }
 
-        // T10: deadline rules: a day rule past month end falls back to the last day; hour 24 is midnight
+        // deadline rules: a day rule past month end falls back to the last day; hour 24 is midnight
         [Fact]
         public void DeadlineRules_FinishTime()
         {
@@ -346,7 +346,7 @@ namespace MelvolinZenvoTec.Tests
             }
         }
 
-        // T10: the processing base runs a step and keeps folder / file status
+        // the processing base runs a step and keeps folder / file status
         [Fact]
         public void ProcBase_RunFinishUndo()
         {
@@ -372,7 +372,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("0", mp.GetFileStatus(prj, "1", "1.tif"));
         }
 
-        // T10: CRC32 of a file (standard CRC-32, check value of "123456789")
+        // CRC32 of a file (standard CRC-32, check value of "123456789")
         [Fact]
         public void Crc32_OfFile()
         {

@@ -10,7 +10,7 @@ namespace MelvolinZenvoTec.Tests
 {
     public class Utils002Tests
     {
-        // T1: field text pack / split / compare / diff
+        // field text pack / split / compare / diff
         [Fact]
         public void FieldText_PackSplitCompareDiff()
         {
@@ -62,7 +62,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal("42", ed.getPropValue(1, "ans"));
         }
 
-        // T2: a .data file saved (gzip body) and loaded back
+        // a .data file saved (gzip body) and loaded back
         [Fact]
         public void EntryData_SaveAndLoad()
         {
@@ -76,7 +76,7 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(-1, back.addEntryStep("E1 ", "x"));
         }
 
-        // T2: zlib bodies (0x78 0x9C) go through CLUtils
+        // zlib bodies (0x78 0x9C) go through CLUtils
         [Fact]
         public void EntryData_LoadsZlibBody_AndCLUtilsKeepsZlibRules()
         {
@@ -122,7 +122,7 @@ namespace MelvolinZenvoTec.Tests
             "<REGGROUP CTRLNO=\"7\" DockArea=\"9\"><REG X=\"60\" Y=\"5\" W=\"40\" H=\"20\" CTRLNO=\"8\"/></REGGROUP>" +
             "</REGROW></REGLOOP></IMGREGS>";
 
-        // T3: a template with a REGGROUP and a docking REGLOOP loaded, saved, reloaded, real rectangles read
+        // a template with a REGGROUP and a docking REGLOOP loaded, saved, reloaded, real rectangles read
         [Fact]
         public void ImageTemp_LoadSaveRealRects()
         {

@@ -8,7 +8,7 @@ using Melvolin.DataInput.Client;
 using MELVOLIN.ZenvoTec.Utils;
 using Xunit;
 
-// D5: each work kind (Cmd) of 001 on samples/001 (page 0 a Kanji item of letters, page 1 a 4-digit
+// each work kind (Cmd) of 001 on samples/001 (page 0 a Kanji item of letters, page 1 a 4-digit
 // Num item that ends the page when full) with passes typed in, run on DataInputTests' UI thread.
 [Collection("001")]
 public class WorkKindsTests
