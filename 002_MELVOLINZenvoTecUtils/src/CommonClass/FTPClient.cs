@@ -322,9 +322,9 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
                 return true;
             }
 
-            if (!IsConnect)
+            if (!IsConnect && !Connect())
             {
-                Connect();
+                return false;
             }
 
             SendCommand("CWD " + strDirName);
@@ -342,7 +342,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
 
         public bool Rename(string orgFile, string tgrFile)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SendCommand("RNFR " + orgFile);
 
@@ -435,7 +435,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strFileName">文件名</param>
         public bool GetSingleFile(string strRemoteFileName, string strFileName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SetTransferType(TransferType.Binary);
 
@@ -501,7 +501,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strFileName">本地文件名</param>
         public bool GetBrokenFile(string strRemoteFileName, string strFileName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SetTransferType(TransferType.Binary);
 
@@ -685,7 +685,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strFileName">本地文件名</param>
         public bool Put(string ServerFileName, string strFileName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SetTransferType(TransferType.Binary);
 
@@ -781,7 +781,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// </summary>
         public bool Put(string ServerFileName, byte[] data)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SetTransferType(TransferType.Binary);
 
@@ -849,7 +849,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strDirName"></param>
         public bool MkDir(string strDirName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SendCommand("MKD " + strDirName);
             // 257 means the directory was created; any other code, including "already exists",
@@ -867,7 +867,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strDirName"></param>
         public bool RmDir(string strDirName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SendCommand("RMD " + strDirName);
             if (iReplyCode != 250)
@@ -883,7 +883,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <param name="strFileName"></param>
         public bool Delete(string strFileName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return false;
 
             SendCommand("DELE " + strFileName);
             if (iReplyCode != 250)
@@ -968,7 +968,7 @@ namespace MELVOLIN.ZenvoTec.Utils.CommonClass
         /// <returns></returns>
         public long GetFileSize(String fileName)
         {
-            if (!IsConnect) Connect();
+            if (!IsConnect && !Connect()) return -1;
 
             // Only the file name part is sent, so SIZE looks in the server's current directory.
             SendCommand("SIZE " + Path.GetFileName(fileName));
