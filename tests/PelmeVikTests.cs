@@ -166,6 +166,14 @@ public class PelmeVikTests
             Assert.StartsWith("12,2,2,2,0,0,", act);
             Assert.Equal("提交失败(已录入该批次作业)", Submit(entry, pc, Forms, null, out act));
         }
+        // images of two groups (output types A and B): each answer takes its own group's type
+        string[] mixed = { "12_1_1_1_1", Forms[0] };
+        WXEntrySelectItem two = New(new WXEntrySelectItem(), "");
+        Pc pc2 = BuildPC(two, mixed, null);
+        Click(pc2.Tiles[0]);
+        Click(pc2.Tiles[3]);
+        Assert.Equal("[true]", Check(pc2));
+        Assert.Equal("True:\"S1\"|\"U2\";2;", Submit(two, pc2, mixed, null, out act));
     }
 
     // 2426 and 2427 plant a reverse (to mark) and a positive (to leave) tile

@@ -222,10 +222,12 @@ namespace PelmeVik
                         int bigSeq = -1;
                         string dealTypePz = "";
                         string InputType = "";
-                        // The lookup runs for every posted image. The PZ outputs are overwritten
-                        // on each call, so after the loop dealTypePZ, InputTypePZ and
-                        // dealAreaCountPZ hold what the last call wrote.
-                        root.GetSelectOrUnSelectValue(imgId, out dealTypePz, out InputType, out imgNIndex_pz, out bigSeq, out dealTypePZ, out InputTypePZ, out dealAreaCountPZ);
+                        string outType = "";
+                        int areaCount = -1;
+                        // The lookup runs for every posted image. Only images of this imgNIndex
+                        // set dealTypePZ and dealAreaCountPZ below, so they hold the output type
+                        // and area count of this image's group.
+                        root.GetSelectOrUnSelectValue(imgId, out dealTypePz, out InputType, out imgNIndex_pz, out bigSeq, out outType, out InputTypePZ, out areaCount);
                         if (checkValue == "选中")
                         {
                             xx = dealTypePz;
@@ -252,6 +254,8 @@ namespace PelmeVik
                         // does not matter.
                         if (imgNIndex == imgNIndex_pz)
                         {
+                            dealTypePZ = outType;
+                            dealAreaCountPZ = areaCount;
                             // The arrays are sized from the first match's dealAreaCountPZ. bigSeq
                             // must stay below that size, or the assignment throws and the catch
                             // turns it into a failed submit.
@@ -1330,7 +1334,9 @@ namespace PelmeVik
                         int bigSeq = -1;
                         string dealTypePz = "";
                         string InputType = "";
-                        root.GetSelectOrUnSelectValue(imgId, out dealTypePz, out InputType, out imgNIndex_pz, out bigSeq, out dealTypePZ, out InputTypePZ, out dealAreaCountPZ);
+                        string outType = "";
+                        int areaCount = -1;
+                        root.GetSelectOrUnSelectValue(imgId, out dealTypePz, out InputType, out imgNIndex_pz, out bigSeq, out outType, out InputTypePZ, out areaCount);
                         if (checkValue == "选中")
                         {
                             xx = dealTypePz;
@@ -1350,6 +1356,8 @@ namespace PelmeVik
 
                         if (imgNIndex == imgNIndex_pz)
                         {
+                            dealTypePZ = outType;
+                            dealAreaCountPZ = areaCount;
                             if (xy == null)
                             {
                                 xy = new string[dealAreaCountPZ];
