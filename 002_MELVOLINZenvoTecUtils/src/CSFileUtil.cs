@@ -786,8 +786,8 @@ namespace MELVOLIN.ZenvoTec.Utils
         }
 
         /// <summary>
-        /// No CreateTbl here: the table is expected to exist, and a missing table makes the query
-        /// fail.
+        /// A project switch checks the tables as the uploads do, since an upload for the same
+        /// project then skips that check.
         /// </summary>
         public int DownloadRawimgFile(string server, int projectid, int wd, string name)
         {
@@ -796,6 +796,7 @@ namespace MELVOLIN.ZenvoTec.Utils
             { 
                 m_CurPrj = projectid;
                 m_ImgDB = new DBAccess(DBUtils.GetImgDBConnStr(m_DBAccess, m_CurPrj.ToString()));
+                if (DBUtils.ImgDBType == 0) CreateTbl(m_ImgDB);
             }
 
             int pos = name.IndexOf('.');
@@ -900,6 +901,7 @@ namespace MELVOLIN.ZenvoTec.Utils
             {
                 m_CurPrj = projectid;
                 m_ImgDB = new DBAccess(DBUtils.GetImgDBConnStr(m_DBAccess, m_CurPrj.ToString()));
+                if (DBUtils.ImgDBType == 0) CreateTbl(m_ImgDB);
             }
 
             int pos = name.IndexOf('.');
