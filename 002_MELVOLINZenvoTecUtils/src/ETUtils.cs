@@ -147,14 +147,14 @@ namespace MELVOLIN.ZenvoTec.Utils
         {
             m_DefTimes.Clear();
             string[] arrCon = config.Split(',');
-            if (arrCon.Length < 2)
+            // The loop below steps by two and reads arrCon[i + 1], so the entries must come in
+            // pairs.
+            if (arrCon.Length < 2 || arrCon.Length % 2 != 0)
             {
                 MessageBox.Show("请定义时间参数", "错误信息", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
-            // The loop steps by two and reads arrCon[i + 1], so an odd count of entries throws on
-            // the last one. The four-argument CreateETPrj rejects odd counts before it gets here.
             for (int i = 0; i < arrCon.Length; i += 2 )
             {
                 if (!CheckTime(arrCon[i]))
@@ -292,7 +292,7 @@ namespace MELVOLIN.ZenvoTec.Utils
         {
             m_DefTimes.Clear();
             string[] arrCon = config.Split(',');
-            if (arrCon.Length < 2)
+            if (arrCon.Length < 2 || arrCon.Length % 2 != 0)
             {
                 MessageBox.Show("请定义时间参数", "错误信息", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
