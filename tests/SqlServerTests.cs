@@ -75,6 +75,39 @@ namespace MelvolinZenvoTec.Tests
             // an unknown rule name writes nothing
             Assert.False(ETUtils.CreateETPrj("BAD", pid + 1, MainDB));
             Assert.Empty(Query(MainDB, "Select * From ET_PROJECT_INFO Where PROJECT_ID=" + (pid + 1)).Rows);
+
+            // hour and day rules with a time left unpaired are refused (their message answered)
+            MainDB.UpdateData("Insert ET_DEF_INFO Values('ODDH', 'ETDefHour', '0900,1200,1500')");
+            MainDB.UpdateData("Insert ET_DEF_INFO Values('ODDD', 'ETDefDay', '010900,011200,020900')");
+            foreach (string type in new[] { "ODDH", "ODDD" })
+            {
+                bool made = true;
+                DataInputTests.OnUi(delegate
+                {
+                    System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+                    timer.Tick += delegate
+                    {
+                        foreach (System.Windows.Forms.Form f in new System.Collections.ArrayList(System.Windows.Forms.Application.OpenForms))
+                            if (f.GetType().Name == "MessageBoxForm") f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                    };
+                    timer.Start();
+                    try { made = ETUtils.CreateETPrj(type, pid + 1, MainDB); }
+                    finally { timer.Dispose(); }
+                });
+                Assert.False(made);
+            }
+        }
+
+        // a raw scan fetched for a new project, then one stored for it: the store finds its tables
+        [Fact]
+        public void FileServer_RawImageOfANewProject()
+        {
+            CSFileUtil fu = new CSFileUtil(Path.Combine(Path.GetTempPath(), "cs" + Guid.NewGuid().ToString("N")));
+            fu.InitByDB(ConnStr("MainDB"));
+            int pid = DBUtils.GetNewPID(MainDB, "MainDB", "TEST");
+            Assert.Equal(0, fu.DownloadRawimgFile("", pid, 1, "1.png"));
+            Assert.Equal(1, fu.UploadRawimgFile(pid, 1, "1.png", new byte[] { 1, 2 }));
+            Assert.Equal(1, fu.DownloadRawimgFile("", pid, 1, "1.png"));
         }
 
         // DELETE only for 管理; a typist with forbid rows may only use the listed ids
