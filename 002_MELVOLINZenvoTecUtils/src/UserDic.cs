@@ -223,8 +223,8 @@ namespace MELVOLIN.ZenvoTec.Utils
             int iIdx = MyInput.SelectionStart;
             MyInput.Text = str;
             // The caret moves to the first space at or after its old position, i.e. the end of the
-            // completed word, or to the text end.
-            iIdx = str.IndexOf(' ', iIdx);
+            // completed word, or to the text end (also when the new text is shorter than that).
+            iIdx = str.IndexOf(' ', Math.Min(iIdx, str.Length));
             if (iIdx < 0) iIdx = MyInput.Text.Length;
             MyInput.SelectionStart = iIdx;
             m_PromptFrm.Hide();
