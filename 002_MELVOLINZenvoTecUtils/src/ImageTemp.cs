@@ -1081,11 +1081,24 @@ namespace MELVOLIN.ZenvoTec.Utils
                     reg.X += xOff;
                     reg.Y += yOff;
                 }
+                else
+                {
+                    foreach (Reg reg in ((RegGroup)m_RegList[i]).getRegList())
+                    {
+                        reg.X += xOff;
+                        reg.Y += yOff;
+                    }
+                }
             }
             foreach (RegLoop lp in m_LoopList)
             {
                 lp.X += xOff;
                 lp.Y += yOff;
+            }
+            foreach (Line line in m_LineList)
+            {
+                line.X += xOff;
+                line.Y += yOff;
             }
         }
 
