@@ -81,6 +81,8 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(20000, c.GetFileSize("data.bin"));
             Assert.True(c.Rename("data.bin", "b.bin"));
             c.DisConnect();
+            // a refused login: the call reports failure
+            Assert.False(new FTPClient(Host, top + "/a", User, "bad", int.Parse(Port)).GetSingleFile("b.bin", dl));
 
             Assert.True(ftp.DeleteFile(top + "/a/b.bin"));
             Assert.True(ftp.DeleteDir(top));
@@ -227,6 +229,10 @@ namespace MelvolinZenvoTec.Tests
             tb.AppendText("p");
             Assert.Equal(new[] { "apricot", "apple" }, dic.FindWords("ap").Select(w => w.Word));
             tb.Press('1');
+            Assert.Equal("x apple", tb.Text);
+            // a wildcard word completed by a shorter word
+            tb.AppendText("*");
+            tb.Press('0');
             Assert.Equal("x apple", tb.Text);
 
             tb.Text = "ba";

@@ -120,7 +120,7 @@ namespace MelvolinZenvoTec.Tests
             "<REGROW ISVALID=\"1\" X=\"0\" Y=\"0\" W=\"300\" H=\"50\">" +
             "<REG X=\"5\" Y=\"5\" W=\"40\" H=\"20\" CTRLNO=\"6\"/>" +
             "<REGGROUP CTRLNO=\"7\" DockArea=\"9\"><REG X=\"60\" Y=\"5\" W=\"40\" H=\"20\" CTRLNO=\"8\"/></REGGROUP>" +
-            "</REGROW></REGLOOP></IMGREGS>";
+            "</REGROW></REGLOOP><LINE X=\"0\" Y=\"90\" W=\"300\" H=\"2\" IsV=\"0\"/></IMGREGS>";
 
         // a template with a REGGROUP and a docking REGLOOP loaded, saved, reloaded, real rectangles read
         [Fact]
@@ -139,6 +139,13 @@ namespace MelvolinZenvoTec.Tests
             Assert.True(back.isGroup(g));
             Assert.Equal(new Rectangle(70, 40, 50, 20), back.getGItemRealRect(g, 1));
             Assert.Equal(new Rectangle(10, 40, 50, 20), back.getGItemRect(g, 0));
+
+            // the whole template moved: region, group, loop and line
+            back.MoveAllArea(5, 7);
+            Assert.Equal(new Rectangle(15, 17, 100, 20), back.getRealRect(back.findReg(1, 0, "")));
+            Assert.Equal(new Rectangle(75, 47, 50, 20), back.getGItemRealRect(g, 1));
+            Assert.Equal(new Rectangle(10, 112, 40, 20), back.getRealRect(back.findReg(6, 0, "5")));
+            Assert.Equal(new Point(5, 98), back.GetLineStartP(0));
         }
 
         // the dock region absorbed by a row's group must not shift the row's REG members' Seq
