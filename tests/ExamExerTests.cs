@@ -239,7 +239,8 @@ public class ExamExerTests
         MainFrm frm = null;
         string result = null;
         Typing("1234\r5679\r").When(() => Text(frm, "tbExerRst") != "", delegate { result = Text(frm, "tbExerRst"); frm.Close(); });
-        Run(() => (frm = Main(proc, 1, "btnExec")).ShowDialog());
+        // clicked again while its data is downloading
+        Run(delegate { frm = Main(proc, 1, "btnExec"); frm.Shown += delegate { Click(frm, "btnExec"); }; frm.ShowDialog(); });
         Assert.StartsWith("错误数1", result);
         Assert.Contains("录入速度", result);
         Assert.Equal(1, proc.ExerList[0].ErrCnt);
@@ -301,7 +302,7 @@ public class ExamExerTests
     {
         EEProc proc = PlanProc();
         List<int> status = new List<int>();
-        string hours = null, month = null;
+        string hours = null, month = null, zoom = null;
         When(() => Open<UCPlan>() != null && Open<UCPlan>().Controls.Find("tpBooking", true)[0].Controls.OfType<UCPlanCell>().Count() == 5, delegate
         {
             UCPlan plan = Open<UCPlan>();
@@ -312,6 +313,10 @@ public class ExamExerTests
             status.Add(cells[1].Status);
             tc.SelectedIndex = 1;
             hours = Text(plan, "lblWorkHour");
+            // a slot across midnight: the ruler zooms onto it
+            UCRuleDay ruler = (UCRuleDay)plan.Controls.Find("rdBooking", true)[0];
+            ruler.SetInfo(new List<string> { "2200", "0200" });
+            zoom = UCRuleDay.StartHour + "/" + ruler.ShowHours;
             tc.SelectedIndex = 2;
             month = Text(plan, "lblMonSumUnit");
             tc.SelectedIndex = 1;
@@ -326,6 +331,7 @@ public class ExamExerTests
         Run(() => Program.ShowPlan(proc));
         Assert.Equal(new[] { 2, 0, 5 }, status);
         Assert.Equal("2.0小时", hours);
+        Assert.Equal("20/8", zoom);
         // the booking is for tomorrow and the month shown is this one: on its last day it has no work info
         Assert.Equal(DateTime.Now.AddDays(1).Month == DateTime.Now.Month ? "当月累计预约时段1" : "当月累计预约时段XX", month);
         Assert.Equal(new[] { "预约成功！", "请写明取消预约的原因！", "预约已经取消！" }, m_Boxes.Where(b => !b.Contains("没有作业信息")));

@@ -301,7 +301,8 @@ namespace Melvolin.ZenvoTec.ExamExer
 
         private void btnExec_Click(object sender, EventArgs e)
         {
-            if (lbExer.SelectedIndex < 0)
+            // A click while the exercise data is still downloading does nothing.
+            if (lbExer.SelectedIndex < 0 || this.bgwExer.IsBusy)
                 return;
 
             m_CurExer = (CertTestInfo)lbExer.SelectedItem;

@@ -151,6 +151,8 @@ namespace Melvolin.ZenvoTec.ExamExer
 						max = ConvertToHour(infos[i + 1]);
 					}
 				}
+				// An end before the start is on the next day, so 2200-0200 spans 4 hours.
+				if (max < min) max += 24;
 				// A span under 8 hours zooms to 8 hours centred on it. For 0900-1200,
 				// (int)(9+24-2.5)%24 gives StartHour 6, so the view shows 06-14.
 				if (max - min < 8)
