@@ -677,6 +677,7 @@ namespace Melvolin.DataInput.Client {
             if (!string.IsNullOrEmpty(filePath) && File.Exists(filePath)) {
 
                 this.mRawImgFrm.ImagePath = filePath;
+                this.mRawImgFrm.CtrlBound = Rectangle.Empty;
                 if (!string.IsNullOrEmpty(imgTempPath)
                     && File.Exists(imgTempPath)) {
                     ImageTemp imgTemp = new ImageTemp();

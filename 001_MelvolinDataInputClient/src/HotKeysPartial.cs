@@ -221,6 +221,7 @@ namespace Melvolin.DataInput.Client
             if (!string.IsNullOrEmpty(filePath) && System.IO.File.Exists(filePath))
             {
                 mRawImgFrm.ImagePath = filePath;
+                mRawImgFrm.CtrlBound = System.Drawing.Rectangle.Empty;
                 if (!string.IsNullOrEmpty(imgTempPath) && System.IO.File.Exists(imgTempPath))
                 {
                     MELVOLIN.ZenvoTec.Utils.ImageTemp imgTemp = new MELVOLIN.ZenvoTec.Utils.ImageTemp();
