@@ -218,9 +218,8 @@ namespace Melvolin.DataInput.Client
                     return;
                 }
 
-                // The line number is read from the last character of the control name, so kjAddr1
-                // to kjAddr4 must keep that naming.
-                int inpID = Convert.ToInt32(tb.Name.Substring(tb.Name.Length - 1));
+                // The line's place in mItemViews, which AddrInpCnt and HideZip may have shortened.
+                int inpID = mItemViews.IndexOf((IItemView)tb);
                 FormatEnter(inpID, pos);
             }
             else if (e.KeyChar == (char)8)
@@ -234,7 +233,7 @@ namespace Melvolin.DataInput.Client
                     return;
                 }
                 e.KeyChar = '\0';
-                int inpID = Convert.ToInt32(tb.Name.Substring(tb.Name.Length - 1));
+                int inpID = mItemViews.IndexOf((IItemView)tb);
                 FormatBackSpace(inpID);
             }
         }
@@ -254,9 +253,8 @@ namespace Melvolin.DataInput.Client
             int TextWordCount = eZip.Text.Length;
 
             string tmpString = "";
-            // The loop starts at 1 to skip the zip field, so it assumes the zip is still at index
-            // 0.
-            for(int i = 1 ; i < mItemViews.Count; i++)
+            // The loop starts at line 1, past the zip field unless HideZip removed it.
+            for(int i = mItemViews.IndexOf(kjAddr1) ; i < mItemViews.Count; i++)
             {
                 TextBox itemView = (TextBox)mItemViews[i];
 
@@ -287,7 +285,7 @@ namespace Melvolin.DataInput.Client
         {
             // Line 1 has nothing before it to merge into, so backspace at its start and delete at
             // the end of line 0 do nothing here.
-            if (inpID < 2)
+            if (inpID <= mItemViews.IndexOf(kjAddr1))
             {
                 return;
             }
@@ -304,7 +302,7 @@ namespace Melvolin.DataInput.Client
             // Lines after the current one are gathered and cleared first. The merged text is then
             // re-wrapped into whole lines of at most LineMaxChar characters, carrying any overflow
             // forward.
-            for (int i = inpID + 1; i < 5; i++)
+            for (int i = inpID + 1; i < mItemViews.Count; i++)
             {
                 itemTexts.Add(mItemViews[i].ItemText);
                 mItemViews[i].ItemText = "";
@@ -342,7 +340,7 @@ namespace Melvolin.DataInput.Client
 
             // After re-wrapping, the slot just past the written text is cleared, because joining
             // two lines leaves one line empty at the end.
-            if (inpID + itemTexts.Count - 1 < 5)
+            if (inpID + itemTexts.Count - 1 < mItemViews.Count)
             {
                 mItemViews[inpID + itemTexts.Count - 1].ItemText = "";
             }
@@ -362,7 +360,7 @@ namespace Melvolin.DataInput.Client
         {
             // Enter on the last line has no line to push text into, and read-only input must not
             // be rearranged.
-            if (inpID >= 4 || kjAddr1.ReadOnly)
+            if (inpID >= mItemViews.Count - 1 || kjAddr1.ReadOnly)
             {
                 return;
             }
@@ -375,7 +373,7 @@ namespace Melvolin.DataInput.Client
             // The text right of the caret is pushed into the following lines. Each line keeps at
             // most LineMaxChar characters, and the excess spills onward until it fits or line 4 is
             // reached.
-            for (int i = inpID + 1; i < 5; i++)
+            for (int i = inpID + 1; i < mItemViews.Count; i++)
             {
                 String curStr = curRightPart + mItemViews[i].ItemText;
 
@@ -395,7 +393,7 @@ namespace Melvolin.DataInput.Client
                 curRightPart = curStr.Substring(JpAddrInputView.LineMaxChar);
 
                 // When line 4 fills, any remainder still in curRightPart is dropped.
-                if (i == 4)
+                if (i == mItemViews.Count - 1)
                 {
                     TextBox tb = (TextBox)mItemViews[i];
 
