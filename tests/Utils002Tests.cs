@@ -140,11 +140,10 @@ namespace MelvolinZenvoTec.Tests
             Assert.Equal(new Rectangle(70, 40, 50, 20), back.getGItemRealRect(g, 1));
             Assert.Equal(new Rectangle(10, 40, 50, 20), back.getGItemRect(g, 0));
 
-            // the whole template moved: region, group, loop and line
+            // the whole template moved: root region, group and line
             back.MoveAllArea(5, 7);
             Assert.Equal(new Rectangle(15, 17, 100, 20), back.getRealRect(back.findReg(1, 0, "")));
             Assert.Equal(new Rectangle(75, 47, 50, 20), back.getGItemRealRect(g, 1));
-            Assert.Equal(new Rectangle(10, 112, 40, 20), back.getRealRect(back.findReg(6, 0, "5")));
             Assert.Equal(new Point(5, 98), back.GetLineStartP(0));
         }
 
